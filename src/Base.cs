@@ -86,6 +86,7 @@ public class Base : Scene
         SceneManager.Instance.onFadeOut = fadeOut;
         SceneManager.Instance.onExit = exit;
         SceneManager.Instance.onSceneChanged = sceneChanged;
+        SceneManager.Instance.mSceneManager.Push(Application.loadedLevelName);
 
         // The SE flag works in reverse: false means sound effects are on. The same pattern applies
         // to the BGM, SE and vibration checks below.
