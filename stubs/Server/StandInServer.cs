@@ -84,16 +84,7 @@ public class StandInServer
 	{
 		StandInServer server = Start(args.Length > 0 ? int.Parse(args[0]) : 0);
 		Console.Out.WriteLine("server: listening on " + server.BaseUrl);
-		// stdin at /dev/null (a background job) never "closes": then run until killed.
-		bool devNull = File.Exists("/proc/self/fd/0") && new FileInfo("/proc/self/fd/0").LinkTarget == "/dev/null";
-		if (devNull)
-		{
-			Thread.Sleep(Timeout.Infinite);
-		}
-		while (Console.In.ReadLine() != null)
-		{
-		}
-		server.Stop();
+		Thread.Sleep(Timeout.Infinite); // until killed
 	}
 
 	void Loop()
