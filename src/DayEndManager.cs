@@ -278,10 +278,10 @@ public class DayEndManager : Scene {
                 int sceneCnt = Singleton<SceneManager>.Instance.countScene();
                 Debug.Log("씬카운트 : " + sceneCnt);
 
-                // With more than three scenes on the stack, the scene manager pops back to the
+                // With more than four scenes on the stack (the boot scene at its bottom), the scene manager pops back to the
                 // existing story scene. Otherwise the story scene is pushed. This keeps a second
                 // story scene from being stacked on top.
-                if (sceneCnt > 3)
+                if (sceneCnt > 4)
                 {
                     Debug.Log("1");
                     // 해당 스택에 선언된 해당 씬이있는지 체크후 있으면 그 화면으로 이동

@@ -1061,9 +1061,9 @@ public class InferenceManager : Scene
 
 		int sceneCnt = Singleton<SceneManager>.Instance.countScene();
 
-		// With more than three scenes on the stack, the code pops back to the story scene;
+		// With more than four scenes on the stack (the boot scene at its bottom), the code pops back to the story scene;
 		// otherwise it pushes a new one.
-		if(sceneCnt > 3)
+		if(sceneCnt > 4)
 		{
 			Debug.Log("1");
 			Singleton<SceneManager>.Instance.popSceneForName(Strings.SCENE_STORY, null);
@@ -1089,7 +1089,7 @@ public class InferenceManager : Scene
 
 		int sceneCnt = Singleton<SceneManager>.Instance.countScene();
 		
-		if(sceneCnt > 3)
+		if(sceneCnt > 4)
 		{
 			Debug.Log("1");
 			Singleton<SceneManager>.Instance.popSceneForName(Strings.SCENE_STORY, null);

@@ -113,7 +113,7 @@ public class SceneManager : Singleton<SceneManager> {
 					mSceneTemp[lastSceneName()] = cur;
 				}
 
-				yield return StartCoroutine(pushSceneForCoroutine(cur, mNextSceneName, curType, mNextData));
+				yield return StartCoroutine(pushSceneForCoroutine(curType == TYPE_INACTIVE ? cur : null, mNextSceneName, TYPE_INACTIVE, mNextData));
 	            mIsLoading = false;
 				if(action == SceneManager.ACTION_PUSH || action == SceneManager.ACTION_PUSHFORADD)
 					mSceneManager.Push(mNextSceneName);

@@ -259,10 +259,10 @@ public class StoryManager : Scene
 			case 10:
 			if(mStoryType.Equals(Strings.TYPE_STORY))
 			{
-				// When more than three scenes are on the stack, the in-game scene is assumed to
+				// When more than four scenes are on the stack (the boot scene at its bottom), the in-game scene is assumed to
 				// lie below and is popped back to; otherwise it is pushed fresh.
 				pop = Singleton<SceneManager>.Instance.countScene();
-				if(pop > 3)
+				if(pop > 4)
 				{
 					print ("1");
 
