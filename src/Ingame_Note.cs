@@ -26,7 +26,18 @@ public class Ingame_Note : MonoSingleton<Ingame_Note>
 		mLabelText.text = Popup_Note.getPersonText();
 	}
 
+	/// <summary>
+	/// 제시하지 않고 닫으면 선택지로 돌아간다 (열 때 Ingame 이 선택지를 닫았다).
+	/// </summary>
 	public void onCancel()
+	{
+		close();
+		Ingame ingame = MonoSingleton<Ingame>.Instance;
+		ingame.NEXT_TYPE = string.Empty;
+		ingame.openPopup(ingame.Popup_Msg_Select, 1f, 0f, 1f);
+	}
+
+	void close()
 	{
 		mLabelText.text = string.Empty;
 		mSpriteBg.SetActive(false);
@@ -53,7 +64,7 @@ public class Ingame_Note : MonoSingleton<Ingame_Note>
 				ingame.mTag = 2;
 			}
 
-			onCancel();
+			close();
 
 			// onSuggestCallback 은 1 번 줄부터라서 0 번 줄은 여기서 직접 연다.
 			ingame.loadSuggesetData();

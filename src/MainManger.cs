@@ -33,7 +33,7 @@ public class MainManger : Scene
 		}
 	}
 
-	void Start ()
+	void OnEnable ()
 	{
 		YellowID();
 

@@ -108,10 +108,7 @@ public class SceneManager : Singleton<SceneManager> {
 	                yield break;
 	            }
 
-				if(curType == TYPE_INACTIVE)
-				{
-					mSceneTemp[lastSceneName()] = cur;
-				}
+				mSceneTemp[lastSceneName()] = cur;
 
 				yield return StartCoroutine(pushSceneForCoroutine(curType == TYPE_INACTIVE ? cur : null, mNextSceneName, TYPE_INACTIVE, mNextData));
 	            mIsLoading = false;

@@ -56,7 +56,7 @@ public class StoryManager : Scene
 
 	public AudioClip BBB;
 
-	void Start ()
+	void OnEnable ()
 	{
 		settingData(Base._instance.getStoryType());
 	}
@@ -85,6 +85,7 @@ public class StoryManager : Scene
 		{
 			mPlay = UserInfoManager.instance().getSavePlay();
 			mListStory = new List<IngameData> ();
+			mStoryIndex = 0;
 			int saveEndingIndex = Base._instance.getEndingIndex();
 			Debug.Log("Base._instance.getEndingIndex : " + Base._instance.getEndingIndex());
 			Debug.Log("Base._instance.getEndingType : " + Base._instance.getStoryType());

@@ -29,7 +29,13 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
-	public string normalSprite = "";
+	string mNormalSprite = "";
+	// The button's sprite shows the normal sprite at once; scripts read it back from the UISprite.
+	public string normalSprite
+	{
+		get { return mNormalSprite; }
+		set { mNormalSprite = value; UISprite s = GetComponent<UISprite>(); if (s != null) s.spriteName = value; }
+	}
 	public Sprite normalSprite2D;
 }
 

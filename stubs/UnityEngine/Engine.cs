@@ -32,6 +32,9 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
+			// As a scene load does, the old world is disabled first, so handlers on static events are removed.
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.onState && !b.destroyed) { b.onState = false; Send(b, "OnDisable"); }
 			foreach (GameObject g in objects)
 			{
 				g.destroyed = true;
