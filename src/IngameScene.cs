@@ -61,6 +61,9 @@ public class IngameScene : Scene
     private void OnEnable()
     {
         Base.refresh();
+        // 데이엔드/스토리에서 돌아오면 다음 날이므로 날짜와 이동 잠금을 다시 잡는다
+        mDay = UserInfoManager.instance().getSaveDay();
+        isActionMoveMap = false;
     }
 
     private void OnDisable()
@@ -345,8 +348,8 @@ public class IngameScene : Scene
         {
             int clueCount = UserInfoManager.instance().getSaveDayClueCnt();
 
-            // Ending the day needs every clue for the current play and day, using the mPlay and
-            // mDay read in Start.
+            // Ending the day needs every clue for the current play and day, using the mPlay read in
+            // Start and the mDay read when the scene is shown.
             if (clueCount < Integers.DAY_GET_CLIE_CNT[mPlay, mDay])
             {
                 mTop.SetActive(false);

@@ -109,11 +109,11 @@ public class SceneManager : Singleton<SceneManager> {
 	            }
 
 				mSceneTemp[lastSceneName()] = cur;
+				// 새 씬이 열리면서 띄우는 팝업(Layer)이 lastScene()으로 새 씬을 찾도록 먼저 쌓는다
+				mSceneManager.Push(mNextSceneName);
 
 				yield return StartCoroutine(pushSceneForCoroutine(curType == TYPE_INACTIVE ? cur : null, mNextSceneName, TYPE_INACTIVE, mNextData));
 	            mIsLoading = false;
-				if(action == SceneManager.ACTION_PUSH || action == SceneManager.ACTION_PUSHFORADD)
-					mSceneManager.Push(mNextSceneName);
 	            
 				break;
 			case SceneManager.ACTION_REPLACE:

@@ -127,6 +127,12 @@ public class StoreDayEndTests
 		Assert.False(user.getSaveStoreItem(0));
 		Assert.Equal(Strings.SCENE_STORY, user.getSaveLastScene());
 		Assert.NotNull(Find<StoryManager>());
+
+		// The next day's story hands back to the map, which takes taps again and gates on the new day.
+		Harness.Do("tap StoryManager.onClickNext", "wait 1", "tap StoryManager.onClickNext", "wait 3");
+		Assert.Contains("scene: InGame", Harness.Output());
+		Harness.Do("tap IngameScene.onClickInStore Button_DayEnd", "wait 1");
+		Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Find<IngameScene>().Defalut_Text.text);
 	}
 
 	// Sold-out rules: play 0 sells only item 1, and not on days 0, 4, 8, 9 nor once owned; play 1 never sells
