@@ -275,37 +275,6 @@ public class StoreDayEndTests
 		Assert.True(dayEnd.Popup_Inapp_Select.activeSelf);
 	}
 
-	// A day end reached after loading a saved story: the skip choice plays its rows, 5555 ends the branch, and the
-	// next day pops back to the story scene below, which plays the new day's start.
-	[Fact]
-	public void DayEndAfterLoadedStoryPopsBackToStory()
-	{
-		UserInfoManager user = AtMain(0, 4, 4, 0);
-		user.setSaveLastScene(Strings.SCENE_STORY);
-		Harness.Do("tap MainManger.onClickStart load", "wait 3");
-		for (int i = 0; i < 4; i++)
-		{
-			Harness.Do("tap StoryManager.onClickNext", "wait 1");
-		}
-		Harness.Do("wait 2", "tap IngameScene.onClickStore", "wait 3", "tap IngameScene.onClickInStore Button_DayEnd", "wait 3");
-		Assert.Equal("닷새째 밤. 머릿속이 복잡하다.", Talk());
-
-		Harness.Do("tap DayEndManager.onClickNext", "tap DayEndManager.onClickInapp Btn_Inapp_1");
-		Assert.Equal("오늘은 그냥 눈을 감았다.", Talk());
-		Harness.Do("tap DayEndManager.onClickNext");
-		Assert.Equal("아침이 밝아 온다.", Talk());
-		Harness.Output();
-		Harness.Do("tap DayEndManager.onClickNext", "wait 3");
-		string output = Harness.Output();
-		Assert.Contains("씬카운트 : 5", output);
-		Assert.Contains("scene: Story", output);
-		Assert.Equal(5, user.getSaveDay());
-		// Boot, Main and the story: the day end and the map above the story are gone.
-		Assert.Equal(3, SceneManager.Instance.countScene());
-		Assert.Equal(Strings.SCENE_STORY, SceneManager.Instance.lastSceneName());
-		Assert.Equal("여섯째 날.", Find<StoryManager>().Label_Talk.text);
-	}
-
 	// Popup_DayEnd_Inapp (a prefab no script opens): Yes pays 1500 gold and closes; too little gold opens the
 	// gold-empty popup and keeps it open.
 	[Theory]

@@ -60,6 +60,8 @@ public class StoryTests
 		Assert.Contains("scene: DayEnd", output);
 		Assert.Equal(5, Harness.User.getSaveDay());
 		Assert.Null(GameObject.Find(Strings.SCENE_DAYEND));
+		// Boot, Main and the story: the day end and the map above the story are gone.
+		Assert.Equal(3, SceneManager.Instance.countScene());
 		Assert.Equal("여섯째 날.", StoryPlay.Talk());
 		Harness.Do("tap StoryManager.onClickNext");
 		Assert.Equal("꿈의 조각이 조금씩 맞춰지고 있어.", StoryPlay.Talk());
