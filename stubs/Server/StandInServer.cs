@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -19,7 +18,6 @@ public class StandInServer
 	static readonly string[] Bundles = { "prologue", "character", "dream_illust", "crash" };
 	static readonly string[] CodeLists = { "cpm", "livecpm", "alert", "apps" };
 	static readonly HashSet<string> paidReceipts = new HashSet<string>();
-	static byte[] blankPng;
 
 	readonly HttpListener listener;
 	readonly HashSet<string> usedCoupons = new HashSet<string>();
@@ -159,7 +157,7 @@ public class StandInServer
 		if (path.EndsWith(".png", StringComparison.Ordinal))
 		{
 			type = "image/png";
-			return BlankPng();
+			return new UnityEngine.Texture2D(4, 4, UnityEngine.TextureFormat.ARGB32, false).EncodeToPNG(); // a blank PNG
 		}
 		if (path.Contains("/becomeAD/standin/codes/") && Array.IndexOf(CodeLists, last) >= 0)
 		{
@@ -298,56 +296,5 @@ public class StandInServer
 			string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
 			form[key] = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
 		}
-	}
-
-	/// <summary>A 4x4 white PNG: signature, IHDR, one zlib IDAT, IEND, each chunk with its CRC32.</summary>
-	static byte[] BlankPng()
-	{
-		if (blankPng != null)
-		{
-			return blankPng;
-		}
-		const int size = 4;
-		byte[] raw = new byte[size * (1 + size * 4)];
-		for (int i = 0; i < raw.Length; i++)
-		{
-			raw[i] = i % (1 + size * 4) == 0 ? (byte)0 : (byte)255; // filter 0, then RGBA
-		}
-		MemoryStream idat = new MemoryStream();
-		using (ZLibStream z = new ZLibStream(idat, CompressionLevel.Optimal, true))
-		{
-			z.Write(raw, 0, raw.Length);
-		}
-		MemoryStream png = new MemoryStream();
-		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-		Chunk(png, "IHDR", new byte[] { 0, 0, 0, size, 0, 0, 0, size, 8, 6, 0, 0, 0 });
-		Chunk(png, "IDAT", idat.ToArray());
-		Chunk(png, "IEND", new byte[0]);
-		blankPng = png.ToArray();
-		return blankPng;
-	}
-
-	static void Chunk(Stream png, string type, byte[] data)
-	{
-		byte[] typed = new byte[4 + data.Length];
-		Encoding.ASCII.GetBytes(type).CopyTo(typed, 0);
-		data.CopyTo(typed, 4);
-		WriteUInt(png, (uint)data.Length);
-		png.Write(typed, 0, typed.Length);
-		uint crc = 0xFFFFFFFF;
-		foreach (byte x in typed)
-		{
-			crc ^= x;
-			for (int k = 0; k < 8; k++)
-			{
-				crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-		}
-		WriteUInt(png, ~crc);
-	}
-
-	static void WriteUInt(Stream s, uint v)
-	{
-		s.Write(new byte[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
 	}
 }
