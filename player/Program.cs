@@ -13,12 +13,8 @@ public static class Program
 				Player.SceneRoot("Boot", typeof(Scene));
 				Base game = Player.SceneRoot("Base", typeof(Base)).GetComponent<Base>();
 				// The popups are held hidden in the scene until Base opens them.
-				foreach (Layer popup in new Layer[] { game.Popup_Note, game.Popup_GameOver, game.Popup_GameOver_2, game.Popup_Back,
-					game.Popup_Start, game.Popup_Defalut_Start, game.Popup_All_Item })
-				{
-					popup.gameObject.SetActive(false);
-				}
-				game.Popup_Download_2.SetActive(false);
+				Hidden(game.Popup_Note.gameObject, game.Popup_GameOver.gameObject, game.Popup_GameOver_2.gameObject, game.Popup_Back.gameObject,
+					game.Popup_Start.gameObject, game.Popup_Defalut_Start.gameObject, game.Popup_All_Item.gameObject, game.Popup_Download_2);
 				AdLib();
 				Player.SceneRoot("FenrivikBilling", typeof(FenrivikBilling));
 				Player.SceneRoot("AdpopcornHandler", typeof(AdpopcornHandler));
@@ -31,9 +27,7 @@ public static class Program
 				GameObject root = Player.SceneRoot(Strings.SCENE_INGAME, typeof(IngameScene));
 				// The prologue, the map and the room view are held hidden until IngameScene shows them.
 				IngameScene ingame = root.GetComponent<IngameScene>();
-				ingame.Object_Prologue_.SetActive(false);
-				ingame.Object_Map.SetActive(false);
-				ingame.Object_InGame.SetActive(false);
+				Hidden(ingame.Object_Prologue_, ingame.Object_Map, ingame.Object_InGame);
 				Player.SceneObject("Ingame", root.transform, typeof(Ingame));
 				Player.SceneObject("Ingame_Note", root.transform, typeof(Ingame_Note));
 				Player.SceneObject("GoldDisplay", root.transform, typeof(GoldDisplay));
@@ -44,38 +38,29 @@ public static class Program
 			{
 				// The in-app choice and its confirmation are held hidden until a 3333 row opens them.
 				DayEndManager dayEnd = Player.SceneRoot(Strings.SCENE_DAYEND, typeof(DayEndManager)).GetComponent<DayEndManager>();
-				dayEnd.Popup_Inapp_Select.SetActive(false);
-				dayEnd.Popup_Inapp_Select_2.SetActive(false);
+				Hidden(dayEnd.Popup_Inapp_Select, dayEnd.Popup_Inapp_Select_2);
 			}
 		},
 		{ Strings.SCENE_STORY, () =>
 			{
 				// The ending and item popups are held hidden until a script row opens them.
 				StoryManager story = Player.SceneRoot(Strings.SCENE_STORY, typeof(StoryManager)).GetComponent<StoryManager>();
-				foreach (GameObject popup in new GameObject[] { story.Popup_End, story.Popup_Info, story.Info_Place })
-				{
-					popup.SetActive(false);
-				}
+				Hidden(story.Popup_End, story.Popup_Info, story.Info_Place);
 			}
 		},
 		{ Strings.SCENE_INFERENCE, () =>
 			{
-				GameObject root = Player.SceneRoot(Strings.SCENE_INFERENCE, typeof(InferenceManager));
+				InferenceManager inference = Player.SceneRoot(Strings.SCENE_INFERENCE, typeof(InferenceManager)).GetComponent<InferenceManager>();
 				// The choice popup and the item panel are held hidden until a script row opens them.
-				root.GetComponent<InferenceManager>().Popup_Select.SetActive(false);
-				root.GetComponent<InferenceManager>().Info_Place.SetActive(false);
-				Player.SceneObject("Inference_Note", root.transform, typeof(Inference_Note));
+				Hidden(inference.Popup_Select, inference.Info_Place);
+				Player.SceneObject("Inference_Note", inference.transform, typeof(Inference_Note));
 			}
 		},
 		{ Strings.SCENE_REMEMBER, () =>
 			{
 				RememberScene remember = Player.SceneRoot(Strings.SCENE_REMEMBER, typeof(RememberScene)).GetComponent<RememberScene>();
 				// The room opens on the profiles tab; the other tabs, the popups and the overlays are held hidden.
-				foreach (GameObject part in new GameObject[] { remember.Dream, remember.Ending, remember.Object_Illust, remember.NoiseAnimation,
-					remember.Popup_Ending_Q, remember.Popup_Behind })
-				{
-					part.SetActive(false);
-				}
+				Hidden(remember.Dream, remember.Ending, remember.Object_Illust, remember.NoiseAnimation, remember.Popup_Ending_Q, remember.Popup_Behind);
 				Player.SceneObject("GoldDisplay", remember.transform, typeof(GoldDisplay));
 			}
 		},
@@ -88,16 +73,22 @@ public static class Program
 		},
 	};
 
+	// Parts a scene holds hidden until the game shows them.
+	static void Hidden(params GameObject[] parts)
+	{
+		foreach (GameObject part in parts)
+		{
+			part.SetActive(false);
+		}
+	}
+
 	// The ad library under its parent object. The ad panels are held hidden until an ad is asked for; the end
 	// popups' cancel buttons close them (BC21ADLib.CloseADEnd presses them on a second back key).
 	static void AdLib()
 	{
 		GameObject ads = Player.SceneRoot("ADLib");
 		BC21ADLib lib = Player.SceneObject("BC21ADLib", ads.transform, typeof(BC21ADLib)).GetComponent<BC21ADLib>();
-		foreach (GameObject panel in new GameObject[] { lib.front, lib.mid, lib.alert, lib.icon[0], lib.icon[1], lib.end[0], lib.end[1] })
-		{
-			panel.SetActive(false);
-		}
+		Hidden(lib.front, lib.mid, lib.alert, lib.icon[0], lib.icon[1], lib.end[0], lib.end[1]);
 		UnityEngine.UI.Image[] cancels = { lib.endPortImage[1], lib.endLandImage[1] };
 		for (int i = 0; i < cancels.Length; i++)
 		{
