@@ -8,8 +8,6 @@ public class BootTests
 
 	static MainManger Main { get { return (MainManger)Object.FindObjectOfType(typeof(MainManger)); } }
 
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
 	// Job 1: ads set up, logo, title art by saved play, then the main scene.
 	[Fact]
 	public void BootShowsLogoTitleThenMain()
@@ -62,17 +60,17 @@ public class BootTests
 		Assert.Contains("url: http://admin.adpartner.example/provision/", output);
 		Assert.Contains("toast: 200 코인이 지급 되었습니다.", output);
 		Assert.Equal(200, Harness.User.getGold());
-		Assert.Null(Find<Popup_Yellow>());
+		Assert.Null(Harness.Find<Popup_Yellow>());
 		Harness.Do("tap MainManger.onClickStart setting", "tap MainManger.onClickStart event", "tap MainManger.onClickStart coupon", "wait 1");
-		Assert.NotNull(Find<GameMenu>());
-		Assert.NotNull(Find<Popup_Event>());
-		Assert.NotNull(Find<Popup_Coupon>());
+		Assert.NotNull(Harness.Find<GameMenu>());
+		Assert.NotNull(Harness.Find<Popup_Event>());
+		Assert.NotNull(Harness.Find<Popup_Coupon>());
 
 		Harness.StartToMain(Harness.Save);
 		Assert.Equal("btn_sound_off", Main.Button_SoundOnOff.GetComponent<UIButton>().normalSprite);
 		Assert.False(Main.Button_Yellow.activeSelf);
 		Harness.Do("tap MainManger.onClickStart Button_Yellow");
-		Assert.Null(Find<Popup_Yellow>());
+		Assert.Null(Harness.Find<Popup_Yellow>());
 	}
 
 	// Back on the main menu: the end ad, or quitting when ads are hidden.
@@ -90,7 +88,7 @@ public class BootTests
 		Harness.Output();
 		Assert.Equal(!adHide, Player.Execute("key escape"));
 		Player.Wait(1);
-		Assert.Equal(!adHide, Find<BC21ADLib>().end[(int)BC21ADLib.orientation].activeSelf);
+		Assert.Equal(!adHide, Harness.Find<BC21ADLib>().end[(int)BC21ADLib.orientation].activeSelf);
 	}
 
 	// Job 3: the download popup fetches the four bundles with progress and count, saves it, and later starts reload them.
@@ -135,7 +133,7 @@ public class BootTests
 		Assert.Equal("3 / 3", count.text);
 		Assert.Contains("toast: 다운로드가 완료되었습니다.", Harness.Output());
 		Assert.True(Harness.User.getSaveDownload());
-		Assert.Null(Find<Popup_Download>());
+		Assert.Null(Harness.Find<Popup_Download>());
 		Assert.NotNull(AssetBundleManager.Instance.getObject("d1_1", typeof(Sprite)));
 	}
 

@@ -52,6 +52,12 @@ public static class Harness
 		return text;
 	}
 
+	// The first active T, as the game's scripts find it.
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
 	public static UserInfoManager User
 	{
 		get { return UserInfoManager.instance(); }

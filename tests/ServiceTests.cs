@@ -8,11 +8,6 @@ using Xunit;
 
 public class ServiceTests
 {
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-	}
-
 	// The main scene with the story downloaded (the menu buttons need it) and `gold` gold.
 	static void ToMain(int gold)
 	{
@@ -33,10 +28,10 @@ public class ServiceTests
 	{
 		ToMain(1000);
 		Harness.Do("tap MainManger.onClickStart setting", "tap GameMenu.onClickMenu Button_SE");
-		Assert.Equal("OFF", Find<GameMenu>().Label_SE.text);
+		Assert.Equal("OFF", Harness.Find<GameMenu>().Label_SE.text);
 		Assert.True(Harness.User.getSaveSEOnOff());
 		Harness.Do("tap GameMenu.onClickMenu Button_Close");
-		Assert.Null(Find<GameMenu>());
+		Assert.Null(Harness.Find<GameMenu>());
 
 		Harness.Do("tap MainManger.onClickStart event", "tap Popup_Event.onClickEvent 0_twitter", "tap Popup_Event.onClickEvent 1_facebook",
 			"tap Popup_Event.onClickEvent 1_facebook", "tap Popup_Event.onClickEvent 2_kakao", "pause", "resume",
@@ -48,14 +43,14 @@ public class ServiceTests
 		Assert.Contains("url: https://ch.kakao.com/", text);
 		Assert.Contains("ad: offerwall Tapjoy", text);
 		Assert.Equal(1450, Harness.User.getGold());
-		Assert.NotNull(Find<GoldBuy>());
+		Assert.NotNull(Harness.Find<GoldBuy>());
 		Harness.Do("tap GoldBuy.onClickGoldBuy Button_Close", "tap Popup_Event.onOK", "wait 1");
-		Assert.Null(Find<GoldBuy>());
-		Assert.Null(Find<Popup_Event>());
+		Assert.Null(Harness.Find<GoldBuy>());
+		Assert.Null(Harness.Find<Popup_Event>());
 
 		// An empty code closes the coupon popup without asking the coupon service.
 		Harness.Do("tap MainManger.onClickStart coupon", "tap Popup_Coupon.onClickCoupon Button_Coupon", "wait 1");
-		Assert.Null(Find<Popup_Coupon>());
+		Assert.Null(Harness.Find<Popup_Coupon>());
 		Assert.DoesNotContain("쿠폰 코드", Harness.Output());
 
 		// No script opens the old coupon box; a scene holding it passes the code on and hides its layer.
@@ -67,7 +62,7 @@ public class ServiceTests
 
 		Harness.Do("tap Base.onPopupMoveOfferwall", "tap Popup_Move_Offewall.onClickOfferwall");
 		Assert.Contains("ad: offerwall FreeCharge1", Harness.Output());
-		Assert.Null(Find<Popup_Move_Offewall>());
+		Assert.Null(Harness.Find<Popup_Move_Offewall>());
 	}
 
 	// Job 12 (Popup_Detec): the detective tools in the room scene, bought with enough gold, refused with too little.
@@ -81,14 +76,14 @@ public class ServiceTests
 		Harness.User.setSaveDay(1);
 		Harness.User.setSaveDayClueCnt(5); // one clue short of the day's six: the room offers the tools
 		Harness.Do("tap MainManger.onClickStart load", "wait 5");
-		Assert.NotNull(Find<Popup_Detec>());
+		Assert.NotNull(Harness.Find<Popup_Detec>());
 
 		Harness.Do("tap Popup_Detec.onClickDetec Button_Sug", "tap Popup_Detected_Hint.onClickYesNo Button_Yes",
 			"tap Popup_Detected_Hint.onClickYesNo Button_Yes");
 		Assert.Equal(500, Harness.User.getGold());
 		Assert.True(Harness.User.getSaveNoteDetected());
 		Assert.False(Ingame.Instance.Button_Detected_Hint.activeSelf);
-		Assert.Null(Find<Popup_Detected_Hint>());
+		Assert.Null(Harness.Find<Popup_Detected_Hint>());
 
 		Harness.Do("tap Base.onPopupDetectedBuy", "tap Popup_Detec.onClickDetec Button_Sug");
 		Assert.Contains("toast: 이미 구입하셨습니다.", Harness.Output());
@@ -96,10 +91,10 @@ public class ServiceTests
 			"tap Popup_Detected_Rens.onClickYesNo Button_Yes");
 		Assert.Equal(500, Harness.User.getGold());
 		Assert.False(Harness.User.getSaveNoteRens());
-		Assert.NotNull(Find<Popup_GoldEmpty>());
+		Assert.NotNull(Harness.Find<Popup_GoldEmpty>());
 		Harness.Do("tap Popup_GoldEmpty.onClickOfferwall", "tap Popup_Detected_Rens.onClickYesNo Button_No");
-		Assert.Null(Find<Popup_GoldEmpty>());
-		Assert.Null(Find<Popup_Detected_Rens>());
+		Assert.Null(Harness.Find<Popup_GoldEmpty>());
+		Assert.Null(Harness.Find<Popup_Detected_Rens>());
 	}
 
 	// Job 13: a too short code is refused at once; a listed code pays COUPON_GOLD, store item 2 and the reward popup; the button then refuses.
@@ -112,10 +107,10 @@ public class ServiceTests
 		Harness.Do("tap MainManger.onClickStart coupon", "type mLabel_Coupon TEST-COUP-ON01", "tap Popup_Coupon.onClickCoupon Button_Coupon", "wait 3");
 		Assert.Equal(Integers.COUPON_GOLD, Harness.User.getGold());
 		Assert.True(Harness.User.getSaveStoreItem(2));
-		Assert.NotNull(Find<Popup_Coupon_Reward>());
+		Assert.NotNull(Harness.Find<Popup_Coupon_Reward>());
 		Harness.Do("tap Popup_Coupon_Reward.onClickYes", "tap MainManger.onClickStart coupon");
-		Assert.Null(Find<Popup_Coupon_Reward>());
-		Assert.Null(Find<Popup_Coupon>());
+		Assert.Null(Harness.Find<Popup_Coupon_Reward>());
+		Assert.Null(Harness.Find<Popup_Coupon>());
 		Assert.Contains("toast: 이미 쿠폰이벤트에 참여하셨습니다.", Harness.Output());
 	}
 
@@ -152,7 +147,7 @@ public class ServiceTests
 		Assert.Equal(Integers.VIDEO_GOLD, Harness.User.getGold());
 		Assert.Equal(1, Harness.User.getSaveVideoCnt());
 		Harness.Do("tap Popup_Video.onClcikVideo Button_Cancle");
-		Assert.Null(Find<Popup_Video>());
+		Assert.Null(Harness.Find<Popup_Video>());
 	}
 
 	// On the same server date the count is kept: the tenth video pays, the eleventh is refused.

@@ -28,14 +28,9 @@ public class StoreDayEndTests
 		return user;
 	}
 
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
 	static string Talk()
 	{
-		return Find<DayEndManager>().Label_Talk.text;
+		return Harness.Find<DayEndManager>().Label_Talk.text;
 	}
 
 	// "O" for an item on sale, "S" for a sold-out slot, as the six buy buttons show them.
@@ -57,7 +52,7 @@ public class StoreDayEndTests
 	{
 		UserInfoManager user = AtDormitory(0, 1, 0, 1000);
 		Harness.Do("tap IngameScene.onClickInStore Button_Store", "wait 3", "tap StoreManager.onClickSelect Button_Store", "wait 2");
-		StoreManager store = Find<StoreManager>();
+		StoreManager store = Harness.Find<StoreManager>();
 		Assert.Contains("scene: Store", Harness.Output());
 		Assert.Equal("[7CFC00]절단기[-]", store.Item[5].transform.FindChild("bg").FindChild("Item_Name").FindChild("Label_Item_Name").GetComponent<UILabel>().text);
 		Assert.Equal("OSSSSS", Slots(store));
@@ -67,14 +62,14 @@ public class StoreDayEndTests
 		Harness.Do("tap StoreManager.onclickItemBuy Button_Buy", "wait 4");
 		Assert.Equal(700, user.getGold());
 		Assert.True(user.getSaveStoreItem(0));
-		Assert.Equal("700", Find<GoldDisplay>().Label_Gold.text);
+		Assert.Equal("700", Harness.Find<GoldDisplay>().Label_Gold.text);
 		Assert.Equal("SSSSSS", Slots(store));
 		Assert.Contains("구매하셨습니다", store.Label_Buy_Check.text);
 
 		Harness.Output();
 		Harness.Do("tap StoreManager.onClickItemSelct Button_Item_Close", "wait 1", "tap StoreManager.onClickSelect Button_Out", "wait 2");
 		Assert.DoesNotContain("error:", Harness.Output());
-		Assert.Null(Find<StoreManager>());
+		Assert.Null(Harness.Find<StoreManager>());
 		Assert.True(GameObject.Find(Strings.SCENE_INGAME).activeInHierarchy);
 		Assert.Equal(Strings.SCENE_INGAME, SceneManager.Instance.lastSceneName());
 	}
@@ -89,7 +84,7 @@ public class StoreDayEndTests
 		Assert.Contains("scene: DayEnd", Harness.Output());
 		Assert.Equal("기숙사로 돌아왔다. 캔커피가 아직 따뜻하다.", Talk());
 
-		DayEndManager dayEnd = Find<DayEndManager>();
+		DayEndManager dayEnd = Harness.Find<DayEndManager>();
 		Harness.Do("tap DayEndManager.onClickNext", "tap DayEndManager.onClickNext");
 		Assert.True(dayEnd.Popup_Msg_Select.activeSelf);
 		Assert.Equal("지완의 이야기", dayEnd.Lable_Msg_Select[1].text);
@@ -126,13 +121,13 @@ public class StoreDayEndTests
 		Assert.Equal(0, user.getSaveDayClueCnt());
 		Assert.False(user.getSaveStoreItem(0));
 		Assert.Equal(Strings.SCENE_STORY, user.getSaveLastScene());
-		Assert.NotNull(Find<StoryManager>());
+		Assert.NotNull(Harness.Find<StoryManager>());
 
 		// The next day's story hands back to the map, which takes taps again and gates on the new day.
 		Harness.Do("tap StoryManager.onClickNext", "wait 1", "tap StoryManager.onClickNext", "wait 3");
 		Assert.Contains("scene: InGame", Harness.Output());
 		Harness.Do("tap IngameScene.onClickInStore Button_DayEnd", "wait 1");
-		Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Find<IngameScene>().Defalut_Text.text);
+		Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Harness.Find<IngameScene>().Defalut_Text.text);
 	}
 
 	// Sold-out rules: play 0 sells only item 1, and not on days 0, 4, 8, 9 nor once owned; play 1 never sells
@@ -153,7 +148,7 @@ public class StoreDayEndTests
 		SceneManager.Instance.pushSceneForAdd(Strings.SCENE_STORE);
 		Player.Wait(2);
 		Harness.Do("tap StoreManager.onClickSelect Button_Store");
-		Assert.Equal(expected, Slots(Find<StoreManager>()));
+		Assert.Equal(expected, Slots(Harness.Find<StoreManager>()));
 
 		string opened = "";
 		for (int i = 1; i <= 6; i++)
@@ -179,7 +174,7 @@ public class StoreDayEndTests
 			"tap StoreManager.onclickItemBuy Button_Buy", "wait 4");
 		Assert.Equal(bought, user.getSaveStoreItem(2));
 		Assert.Equal(bought ? 0 : gold, user.getGold());
-		Popup_GoldEmpty empty = Find<Popup_GoldEmpty>();
+		Popup_GoldEmpty empty = Harness.Find<Popup_GoldEmpty>();
 		Assert.Equal(!bought, empty != null);
 		if (empty != null)
 		{
@@ -188,7 +183,7 @@ public class StoreDayEndTests
 			Harness.Output();
 			Harness.Do("tap Popup_GoldEmpty.onClickOfferwall");
 			Assert.Contains("ad: offerwall FreeCharge1", Harness.Output());
-			Assert.Null(Find<Popup_GoldEmpty>());
+			Assert.Null(Harness.Find<Popup_GoldEmpty>());
 		}
 	}
 
@@ -203,10 +198,10 @@ public class StoreDayEndTests
 		AtDormitory(play, day, clues, 0);
 		Harness.Do("tap IngameScene.onClickInStore Button_DayEnd", "wait 3");
 		Assert.Equal(opens, Harness.Output().Contains("scene: DayEnd"));
-		Assert.Equal(opens, Find<DayEndManager>() != null);
+		Assert.Equal(opens, Harness.Find<DayEndManager>() != null);
 		if (!opens)
 		{
-			Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Find<IngameScene>().Defalut_Text.text);
+			Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Harness.Find<IngameScene>().Defalut_Text.text);
 		}
 	}
 
@@ -217,17 +212,17 @@ public class StoreDayEndTests
 	{
 		AtDormitory(0, 6, 2, 0);
 		Harness.Do("tap IngameScene.onClickInStore Button_DayEnd", "wait 2");
-		Popup_Coffee coffee = Find<Popup_Coffee>();
+		Popup_Coffee coffee = Harness.Find<Popup_Coffee>();
 		Assert.StartsWith("기숙사로 이동하기 전", coffee.mLabelText.text);
 		Harness.Do("tap Popup_Coffee.onClickMainYesNo Button_No");
 		Assert.StartsWith("커피를 산다면", coffee.mLabelText.text);
 		Harness.Do("tap Popup_Coffee.onClickMainYesNo Button_Yes", "wait 2");
-		Assert.Null(Find<Popup_Coffee>());
-		Assert.NotNull(Find<StoreManager>());
+		Assert.Null(Harness.Find<Popup_Coffee>());
+		Assert.NotNull(Harness.Find<StoreManager>());
 		Assert.True(GameObject.Find(Strings.SCENE_INGAME).activeInHierarchy);
 
 		Harness.Do("tap StoreManager.onClickSelect Button_Out", "wait 2", "tap IngameScene.onClickInStore Button_DayEnd", "wait 3");
-		Assert.Null(Find<Popup_Coffee>());
+		Assert.Null(Harness.Find<Popup_Coffee>());
 		Assert.Equal("피곤하다. 오늘은 일찍 자자.", Talk());
 	}
 
@@ -244,13 +239,13 @@ public class StoreDayEndTests
 		Base._instance.settingDownload();
 		SceneManager.Instance.pushScene(Strings.SCENE_DAYEND);
 		Player.Wait(3);
-		DayEndManager dayEnd = Find<DayEndManager>();
+		DayEndManager dayEnd = Harness.Find<DayEndManager>();
 		Harness.Do("tap DayEndManager.onClickNext");
 		Assert.True(dayEnd.Popup_Inapp_Select.activeSelf);
 		Assert.Equal(gold.ToString(), dayEnd.Popup_Inapp_Select.transform.FindChild("Sprite_Gold").FindChild("Label").GetComponent<UILabel>().text);
 
 		Harness.Do("tap DayEndManager.onClickInapp Btn_Inapp_2", "wait 1");
-		Assert.Equal(gold == 1499, Find<Popup_GoldEmpty>() != null);
+		Assert.Equal(gold == 1499, Harness.Find<Popup_GoldEmpty>() != null);
 		Assert.Equal(gold == 1500, dayEnd.Popup_Inapp_Select_2.activeSelf);
 		if (gold == 1499)
 		{
@@ -291,6 +286,6 @@ public class StoreDayEndTests
 		bool enough = gold >= 1500;
 		Assert.Equal(enough ? 0 : gold, user.getGold());
 		Assert.Equal(!enough, popup.gameObject.activeSelf);
-		Assert.Equal(!enough, Find<Popup_GoldEmpty>() != null);
+		Assert.Equal(!enough, Harness.Find<Popup_GoldEmpty>() != null);
 	}
 }
