@@ -114,13 +114,15 @@ public class Ingame : MonoSingleton<Ingame>
 
     void Start()
     {
-        // Play and day are read once here and used in every script path.
+        // Play and day are read here and again each time a room starts (the scene is kept over a day end);
+        // every script path uses them.
         mPlay = UserInfoManager.instance().getSavePlay();
         mDay = UserInfoManager.instance().getSaveDay();
     }
 
     public void IngameStart()
     {
+        Start();
         isActionBack = false;
         MAP_NAME_ = IngameScene.MAP_NAME;
         // In the dormitory no room script is loaded; store and day-end buttons are shown instead.

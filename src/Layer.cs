@@ -4,6 +4,7 @@ public class Layer : MonoBehaviour {
 
 	public bool isStatic = false;
 	public bool defaultDestroy = false;
+	private Scene mStaticScene;
 
 	public virtual void OnEnable()
 	{
@@ -11,6 +12,7 @@ public class Layer : MonoBehaviour {
 		{
 			Scene scene =  SceneManager.Instance.lastScene();
 			scene.addLayer(this);
+			mStaticScene = scene;
 		}else
 		{
 			GetComponentInParent<Scene>().addLayer(this);
@@ -22,7 +24,8 @@ public class Layer : MonoBehaviour {
 	{
 		if(isStatic)
 		{
-			Scene scene =  SceneManager.Instance.lastScene();
+			// 씬이 바뀌는 중에도 추가했던 씬에서 뺀다
+			Scene scene =  mStaticScene;
 			scene.removeLayer(this);
 		}else
 		{

@@ -65,7 +65,8 @@ public class SceneManager : Singleton<SceneManager> {
 		{
 			if(!mIsLoading)
 			{
-				if(mSceneManager.Count > 0)
+				// 스택 맨 아래는 부트 씬이므로 그 위에 씬이 있을 때만 받는다
+				if(mSceneManager.Count > 1)
 				{
 					mNextAction = SceneManager.ACTION_BACKKEY;
 				}
