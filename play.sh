@@ -12,9 +12,10 @@ PORT="$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0))
 dotnet "$BUILD/bin/Server/debug/Server.dll" "$PORT" </dev/null >"$UNITY_DATA_PATH/server.log" 2>&1 &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null || true' EXIT
-for _ in $(seq 50); do
-	grep -q listening "$UNITY_DATA_PATH/server.log" 2>/dev/null && break
+for _ in $(seq 100); do
+	grep -q "listening on http://127.0.0.1:$PORT" "$UNITY_DATA_PATH/server.log" 2>/dev/null && break
 	sleep 0.1
 done
+grep -q "listening on http://127.0.0.1:$PORT" "$UNITY_DATA_PATH/server.log" || { echo "play.sh: the stand-in server did not start on port $PORT (see $UNITY_DATA_PATH/server.log)" >&2; exit 1; }
 export UNITY_WWW_BASE="http://127.0.0.1:$PORT"
 dotnet "$BUILD/bin/Player/debug/Player.dll" "$@"

@@ -27,12 +27,14 @@ public class AdTests
 		Assert.False(lib.front.activeSelf);
 		Assert.True(lib.alert.activeSelf);
 		Assert.Equal("Stand-in ad ALERT01", lib.textAlert[1].text);
+		Harness.Do("press alertImage_2", "press alertImage_1");
+		Assert.False(lib.alert.activeSelf);
 		Harness.Do("tap BC21ADLibSample.Mid", "wait 1", "tap BC21ADLibSample.IconInGame", "wait 1", "tap BC21ADLibSample.EndLand", "wait 2");
 		Assert.True(lib.mid.activeSelf);
 		Assert.True(lib.icon[1].activeSelf);
 		Assert.True(lib.end[1].activeSelf);
 		Assert.Equal(5, lib.endParent[1].childCount);
-		Harness.Do("tap BC21ADLib.OpenURL", "key escape");
+		Harness.Do("press endGraphicImage_1", "key escape");
 		Assert.False(lib.end[1].activeSelf);
 		string text = Harness.Output();
 		Assert.Contains("ad: showBannerMain True False", text);

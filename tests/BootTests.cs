@@ -14,6 +14,8 @@ public class BootTests
 	{
 		Harness.Start();
 		Player.Wait(3);
+		// The back key at the logo changes nothing.
+		Harness.Do("key escape");
 		string logo = Harness.Output();
 		Assert.Contains("ad: initAd", logo);
 		Assert.Equal("00_7day", Game.Intro.GetComponent<UI2DSprite>().sprite2D.name);
@@ -24,6 +26,7 @@ public class BootTests
 		string main = Harness.Output();
 		Assert.Contains("scene: Main", main);
 		Assert.True(Main.gameObject.activeInHierarchy);
+		Assert.False(Game.ProgressBar.activeInHierarchy);
 		Assert.DoesNotContain("error:", logo + main);
 	}
 
@@ -179,6 +182,7 @@ public class BootTests
 		Assert.Equal(Strings.SCENE_INGAME, SceneManager.Instance.lastSceneName());
 		Assert.True(IngameScene._instance.Object_Prologue_.activeSelf);
 		Assert.False(IngameScene._instance.Object_Map.activeSelf);
+		Assert.DoesNotContain("error:", Harness.Output());
 	}
 
 	// Which start each main button takes, by third play, prologue, tutorial and last scene.
@@ -237,7 +241,7 @@ public class BootTests
 		Assert.Equal("", ending.message);
 	}
 
-	// Job 20: FpsCounter (F1), CameraShake, CameraFacingBillboard, CrimeAnimation and CrimeAnimation_2.
+	// Job 20: FpsCounter (F1), CameraShake, CameraFacingBillboard, CrimeAnimation (the day end's CrimeAnimation_2: StoreDayEndTests).
 	[Fact]
 	public void SmallComponents()
 	{
@@ -268,12 +272,16 @@ public class BootTests
 		Assert.Equal(-1f, facing.x, 3);
 		Assert.Equal(0f, facing.z, 3);
 
-		GameObject crime = Player.SceneRoot("Crime", typeof(CrimeAnimation));
-		GameObject crime2 = Player.SceneRoot("Crime2", typeof(CrimeAnimation_2));
-		Harness.Do("tap CrimeAnimation.CrimeAnimationEnd", "tap CrimeAnimation_2.CrimeAnimationEnd", "wait 0.5");
-		Assert.True(crime.activeSelf && crime2.activeSelf);
-		Player.Wait(0.6f);
-		Assert.False(crime.activeSelf || crime2.activeSelf);
+		Assert.DoesNotContain("error:", Harness.Output());
+
+		// The story's crime row shows the overlay; its animation's end event hides it a second later.
+		StoryPlay.Load(0, 0, Strings.SCENE_STORY);
+		StoryPlay.Tap("StoryManager.onClickNext", 3);
+		GameObject crime = StoryPlay.Get<StoryManager>(Strings.SCENE_STORY).CrimeAnimation;
+		Harness.Do("wait 1.9");
+		Assert.True(crime.activeSelf);
+		Harness.Do("wait 0.2");
+		Assert.False(crime.activeSelf);
 		Assert.DoesNotContain("error:", Harness.Output());
 	}
 }

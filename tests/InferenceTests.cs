@@ -69,6 +69,7 @@ public class InferenceTests
 			Assert.Equal(6 - wrong, Pips(inference));
 			Harness.Do("tap InferenceManager.onClickMsgSelect Btn_Msg_1");
 			Assert.Equal("broken" + (wrong - 1), Crack(inference));
+			Assert.NotEqual(Vector3.zero, inference.mCameraShake.transform.localPosition);
 			Harness.Do("tap InferenceManager.onClickNext");
 			Assert.Equal("사고라고? 그럼 그 쪽지는 뭔데?", inference.Label_Talk.text);
 			Harness.Do("wait 2", "tap InferenceManager.onClickNext");

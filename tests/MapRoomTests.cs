@@ -45,7 +45,7 @@ public class MapRoomTests
 		Harness.Do("tap IngameScene.onClickMoveSchoolF Button_Map_2", "wait 2");
 		Assert.Equal("3층", floor.text);
 		Assert.True(Map.Object_Map_F[2].activeSelf);
-		Assert.False(Map.Object_Map_F[0].activeSelf);
+		Assert.False(Map.Object_Map_F[0].activeSelf || Map.Object_Map_F[1].activeSelf);
 
 		Harness.Do("tap IngameScene.onClickMoveInMap Btn_ComRoom", "wait 2");
 		Assert.Equal("아.... 컴퓨터실은 평소에 잠겨있지......", Map.Defalut_Text.text);

@@ -61,7 +61,10 @@ public class ServiceTests
 		Assert.False(box.gameObject.activeSelf);
 
 		Harness.Do("tap Base.onPopupMoveOfferwall", "tap Popup_Move_Offewall.onClickOfferwall");
-		Assert.Contains("ad: offerwall FreeCharge1", Harness.Output());
+		string offerwall = Harness.Output();
+		Assert.Contains("ad: offerwall FreeCharge1", offerwall);
+		// The offerwall page closes; the handler asks for pending rewards.
+		Assert.Contains("log: 오퍼월 종료", offerwall);
 		Assert.Null(Harness.Find<Popup_Move_Offewall>());
 	}
 

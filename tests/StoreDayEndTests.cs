@@ -103,7 +103,17 @@ public class StoreDayEndTests
 		Assert.Equal("모든 이야기가 한 사람을 가리키지는 않아.", Talk());
 
 		// 13 (dream illustration), 14 (typing) and the crime animation advance by themselves.
-		Harness.Do("tap DayEndManager.onClickNext", "wait 30");
+		Harness.Do("tap DayEndManager.onClickNext");
+		for (int i = 0; i < 300 && !dayEnd.CrimeAnimation.activeSelf; i++)
+		{
+			Player.Wait(0.1f);
+		}
+		// The crime overlay hides a second after its animation's end event.
+		Harness.Do("wait 1.8");
+		Assert.True(dayEnd.CrimeAnimation.activeSelf);
+		Harness.Do("wait 0.3");
+		Assert.False(dayEnd.CrimeAnimation.activeSelf);
+		Harness.Do("wait 1");
 		Assert.StartsWith("유리야, 그날 밤", dayEnd.Label_Typing.GetComponent<UILabel>().text);
 		Assert.Equal("범행 장소는 사물함실 안쪽이었다.", Talk());
 		Harness.Do("tap DayEndManager.onClickNext", "tap DayEndManager.onClickNext", "tap DayEndManager.onClickNext");
@@ -128,6 +138,9 @@ public class StoreDayEndTests
 		Assert.Contains("scene: InGame", Harness.Output());
 		Harness.Do("tap IngameScene.onClickInStore Button_DayEnd", "wait 1");
 		Assert.Equal("아직 찾아야 할 단서가 남았을 거야, 지금은 갈 수 없어", Harness.Find<IngameScene>().Defalut_Text.text);
+		// A room reads the new day's script (there is no day-1 room data).
+		Harness.Do("tap IngameScene.onClickDefalutNext", "tap IngameScene.onClickMapBack", "wait 2", "tap IngameScene.onClickMoveInMap Btn_Cabinat", "wait 2");
+		Assert.Contains("not found xml/InMap/Cabinat/Play_0/Day_1/Clue_Cabinat_1", Harness.Output());
 	}
 
 	// Sold-out rules: play 0 sells only item 1, and not on days 0, 4, 8, 9 nor once owned; play 1 never sells
@@ -217,6 +230,7 @@ public class StoreDayEndTests
 		Harness.Do("tap Popup_Coffee.onClickMainYesNo Button_No");
 		Assert.StartsWith("커피를 산다면", coffee.mLabelText.text);
 		Harness.Do("tap Popup_Coffee.onClickMainYesNo Button_Yes", "wait 2");
+		Assert.DoesNotContain("error:", Harness.Output());
 		Assert.Null(Harness.Find<Popup_Coffee>());
 		Assert.NotNull(Harness.Find<StoreManager>());
 		Assert.True(GameObject.Find(Strings.SCENE_INGAME).activeInHierarchy);

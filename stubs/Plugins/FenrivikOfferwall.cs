@@ -1,4 +1,5 @@
-// Stand-in for the offerwall / video-ad wrapper: prints what is asked; a video always plays to its end.
+// Stand-in for the offerwall / video-ad wrapper: prints what is asked; a video always plays to its end; an
+// offerwall has no page to show, so it closes at once (no offer is completed, so no reward comes).
 using System;
 
 public class FenrivikOfferwall
@@ -15,21 +16,31 @@ public class FenrivikOfferwall
 	public void showOfferwall_FreeCharge1()
 	{
 		Console.Out.WriteLine("ad: offerwall FreeCharge1");
+		Closed();
 	}
 
 	public void showOfferwall_FreeCharge2()
 	{
 		Console.Out.WriteLine("ad: offerwall FreeCharge2");
+		Closed();
 	}
 
 	public void showOfferwall_Nas()
 	{
 		Console.Out.WriteLine("ad: offerwall Nas");
+		Closed();
 	}
 
 	public void showOfferwall_Tapjoy()
 	{
 		Console.Out.WriteLine("ad: offerwall Tapjoy");
+		Closed();
+	}
+
+	static void Closed()
+	{
+		if (IgaworksUnityAOS.IgaworksUnityPluginAOS.OnClosedOfferwallPage != null)
+			IgaworksUnityAOS.IgaworksUnityPluginAOS.OnClosedOfferwallPage();
 	}
 
 	public void sendBuy(string productId, string message)

@@ -90,10 +90,36 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	// No animation is drawn: playing a clip sends its events, at their time, to the object's behaviours.
 	public class Animation : Behaviour
 	{
-		public bool Play() { return true; }
-		public bool Play(string animation) { return true; }
+		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		public AnimationClip clip { get; set; }
+		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
+		public bool Play() { return Play(clip); }
+		public bool Play(string animation) { AnimationClip c; return clips.TryGetValue(animation, out c) ? Play(c) : true; }
+
+		bool Play(AnimationClip played)
+		{
+			if (played == null) return false;
+			foreach (AnimationEvent e in played.events)
+				foreach (Component c in go.comps)
+					if (c is MonoBehaviour && Engine.Method(c.GetType(), e.functionName, 0) != null)
+						Engine.invokes.Add(new Engine.Invocation { target = (MonoBehaviour)c, method = e.functionName, due = Engine.time + e.time });
+			return true;
+		}
 	}
 
 	public class Animator : Behaviour { public void Play(string stateName) { } }

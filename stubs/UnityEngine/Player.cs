@@ -49,6 +49,7 @@ namespace UnityEngine
 			{
 				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "tap": Tap(arg); break;
+				case "press": Press(arg); break;
 				case "type": TypeText(arg); break;
 				case "key":
 					if (arg == "escape") Engine.nextKeys.Add(KeyCode.Escape);
@@ -100,13 +101,19 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Engine.behaviours)
 				if (!b.destroyed && b.GetType().Name == cls && b.go.activeInHierarchy) { comp = b; break; }
 			if (comp == null) { Console.Out.WriteLine("error: no " + cls); return; }
-			MethodInfo m = Engine.Method(comp.GetType(), method, name != null ? 1 : 0) ?? Engine.Method(comp.GetType(), method, -1);
-			if (m == null) { Console.Out.WriteLine("error: no " + cls + "." + method); return; }
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = new object[ps.Length];
-			if (ps.Length == 1 && ps[0].ParameterType == typeof(GameObject) && name != null) args[0] = Named(comp.go, name);
-			else if (ps.Length == 1 && ps[0].ParameterType == typeof(string)) args[0] = name;
-			Engine.Call(comp, m, args);
+			// A button press: a public method that takes nothing, or the GameObject named on the line.
+			MethodInfo m = comp.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, name != null ? new[] { typeof(GameObject) } : Type.EmptyTypes);
+			if (m == null) { Console.Out.WriteLine("error: no public " + cls + "." + method + (name != null ? "(GameObject)" : "()")); return; }
+			Engine.Call(comp, m, name != null ? new object[] { Named(comp.go, name) } : new object[0]);
+			Engine.Frame();
+		}
+
+		static void Press(string name)
+		{
+			GameObject g = GameObject.Find(name);
+			UI.Button button = g != null ? (UI.Button)g.comps.Find(c => c is UI.Button && !c.destroyed) : null;
+			if (button == null) { Console.Out.WriteLine("error: no button " + name); return; }
+			button.onClick.Invoke();
 			Engine.Frame();
 		}
 
