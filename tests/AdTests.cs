@@ -40,6 +40,7 @@ public class AdTests
 		Assert.Contains("ad: showBannerMain True False", text);
 		Assert.Contains("url: https://store.example/details?id=com.example.ad.app01", text);
 		Assert.Contains("ad: appInstallReady APP01 com.example.ad.app01 O", text);
+		Assert.Contains("ad: appInstallReady ALERT01", text);
 		Assert.DoesNotContain("error:", text);
 	}
 

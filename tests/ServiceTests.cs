@@ -176,6 +176,8 @@ public class ServiceTests
 		Assert.Equal(new[] { "coin_1000", "coin_3000", "coin_5000" }, FenrivikBilling.InAppProducts);
 		Harness.Do("tap MainManger.onClickStart event", "tap Popup_Event.onClickEvnetGold", "tap GoldBuy.onClickGoldBuy Button_Gold_1", "wait 2");
 		Assert.Contains("purchase not paid", Harness.Output());
+		// A tap is a button press: it cannot hand the billing handler a purchase.
+		Harness.Do("tap FenrivikBilling.customPurchaseSucceedEvent coin_5000");
 		Assert.Equal(0, Harness.User.getGold());
 
 		GoogleIAB.setNextPurchasePaid();
