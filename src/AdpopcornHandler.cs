@@ -4,6 +4,7 @@
 
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 #if UNITY_ANDROID
 using IgaworksUnityAOS;
@@ -12,6 +13,8 @@ using IgaworksUnityAOS;
 public class AdpopcornHandler : MonoBehaviour
 {
 	string oldvalue = string.Empty;
+	// 서버 확인을 기다리는 리워드 : rewardkey -> 코인
+	Dictionary<string, int> mPendingCash = new Dictionary<string, int>();
 	IEnumerator Start ()
 	{
 		yield return new WaitForSeconds(0.2f);
@@ -60,10 +63,8 @@ public class AdpopcornHandler : MonoBehaviour
 		Debug.Log("rewardkey : " + rewardkey);
 		if(getCash > 0)
 		{
-			UserInfoManager.instance().setAddGold(getCash);
-			Base._instance.setSoundPlaySE("e_buy");
-			Base.refresh();
-			PelraRaPlugin.Instance.showToast(string.Empty + getCash + " 코인이 지급되었습니다. 지급까지 몇분정도 소요될 수 있습니다.");
+			// 코인은 서버가 지급을 확인한 뒤 (mOnDidGiveRewardItemRequestResult) 준다
+			mPendingCash[rewardkey] = getCash;
 			
 			#if UNITY_ANDROID
 			IgaworksUnityPluginAOS.Adbrix.retention("AdPopcorn", adpopcornCash);
@@ -74,7 +75,17 @@ public class AdpopcornHandler : MonoBehaviour
 	
 	void mOnDidGiveRewardItemRequestResult (bool isSuccess, string rewardkey)
 	{
-		
+		int getCash;
+		if(!isSuccess || !mPendingCash.TryGetValue(rewardkey, out getCash))
+		{
+			return;
+		}
+		mPendingCash.Remove(rewardkey);
+
+		UserInfoManager.instance().setAddGold(getCash);
+		Base._instance.setSoundPlaySE("e_buy");
+		Base.refresh();
+		PelraRaPlugin.Instance.showToast(string.Empty + getCash + " 코인이 지급되었습니다. 지급까지 몇분정도 소요될 수 있습니다.");
 	}
 
 }

@@ -39,6 +39,11 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 		isStop = false;
 		if (assetPool.ContainsKey(path)) 
 		{
+			// 이미 받은 번들도 완료를 알린다 (배열 버전과 같이)
+			if(downloadComplete != null)
+			{
+				downloadComplete();
+			}
 			yield break;
 		}
 

@@ -368,7 +368,7 @@ public class BC21ADLib : MonoBehaviour
             var www = new WWW(url);
             yield return www;
 
-            if (!www.responseHeaders["STATUS"].Contains("200"))
+            if (www.responseHeaders.ContainsKey("STATUS") && !www.responseHeaders["STATUS"].Contains("200"))
             {
                 print("STATUS=" + www.responseHeaders["STATUS"]);
                 // リクエストエラー
@@ -486,10 +486,12 @@ public class BC21ADLib : MonoBehaviour
 	    if (www.error != null)
 	    {
             Debug.LogError(www.error);
+            www.Dispose();
 	        yield break;
 	    }
 
         json = new JSONObject(www.text);
+        www.Dispose();
         switch (type)
         {
             case ADType.front:

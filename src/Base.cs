@@ -243,6 +243,7 @@ public class Base : Scene
     {
         float duration = 1.0f;
 
+        mFadeInOut.SetActive(true);
         TweenAlpha.Begin(mFadeInOut, duration, 1.0f);
         yield return new WaitForSeconds(duration);
         TweenAlpha.Begin(mFadeInOut, duration, 0.0f);
@@ -260,6 +261,7 @@ public class Base : Scene
     {
         float duration = 1.0f;
 
+        mFadeInOut.SetActive(true);
         TweenAlpha.Begin(mFadeInOut, duration, 1.0f);
         yield return new WaitForSeconds(duration);
         TweenAlpha.Begin(mFadeInOut, duration, 0.0f);
@@ -560,7 +562,7 @@ public class Base : Scene
     {
         ProgressBar.GetComponent<UIProgressBar>().value = 0f;
         mLabelProgress.GetComponent<UILabel>().text = "0%";
-        mLabelCount.GetComponent<UILabel>().text = "0 / 3";
+        mLabelCount.GetComponent<UILabel>().text = "0 / 4";
         Popup_Download_2.SetActive(true);
         Popup_Download_Btn.SetActive(true);
     }

@@ -11,6 +11,6 @@ public class CameraFacingBillboard : MonoBehaviour
     void Update()
     {
         // 항상 앞을 바라보도록 함
-        transform.LookAt(    transform.position + m_Camera.transform.rotation * Vector3.back, m_Camera.transform.rotation * Vector3.up);
+        transform.LookAt(    transform.position + m_Camera.transform.rotation * Vector3.forward, m_Camera.transform.rotation * Vector3.up);
     }
 }

@@ -549,10 +549,12 @@ public class DayEndManager : Scene {
             Character_R.SetActive(true);
 
             Sprite L = Character_L.GetComponent<UI2DSprite>().sprite2D;
+            Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
             Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = L;
             Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
 
             Sprite R = Character_R.GetComponent<UI2DSprite>().sprite2D;
+            Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
             Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = R;
             Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
         }
@@ -568,14 +570,17 @@ public class DayEndManager : Scene {
 
     IEnumerator IllustCoroutine(int play, int day)
     {
+        isActionIllust = true;
         yield return new WaitForSeconds(1.5f);
         StartCoroutine(DreamIllust(play, day));
     }
 
     IEnumerator FadeInCoroutine()
     {
+        isActionIllust = true;
         FadeOut();
         yield return new WaitForSeconds(1.5f);
+        isActionIllust = false;
         mDayEndIndex += 1;
         loadDayEndData();
     }
@@ -601,8 +606,9 @@ public class DayEndManager : Scene {
 
     public void onClickNext()
     {
-        // Stops a tap from advancing the index while DethPlaceAnim is also about to advance it.
-        if (isActionDeth)
+        // Stops a tap from advancing the index while DethPlaceAnim, a fade, an illustration or
+        // typing is also about to advance it.
+        if (isActionDeth || isActionIllust)
             return;
 
         onNextCallbak();
@@ -699,15 +705,14 @@ public class DayEndManager : Scene {
             // then throws.
             Sprite body_sprite = Singleton<AssetBundleManager>.Instance.getObject(body.ToString(), typeof(Sprite)) as Sprite;
 
-            // Only the first character of the sprite name is compared, by Contains against the
-            // name stored for this slot. Example: stored "a_01" and new "a_02" share "a", so the
-            // body is swapped with no fade. Contains matches anywhere in the stored name, not only
-            // at its start.
+            // Only the first character of the sprite name is compared with the start of the name
+            // stored for this slot. Example: stored "a_01" and new "a_02" share "a", so the body is
+            // swapped with no fade.
             string tmp = body_sprite.name.Substring(0, 1);
             // An empty stored name never contains a letter, so a character's first appearance in a
             // slot always takes the else branch. That branch adds the AnimatedAlpha that line 712
             // relies on.
-            if (mCharacter[mPosionIndex].Contains(tmp))
+            if (mCharacter[mPosionIndex].StartsWith(tmp))
             {
                 // 이전값이랑 같아
                 characterUI.GetComponent<UI2DSprite>().color = charTrue;
@@ -929,9 +934,9 @@ public class DayEndManager : Scene {
         yield return new WaitForSeconds(3.0f);
 
 
+        isActionIllust = false;
         mDayEndIndex += 1;
         loadDayEndData();
-        isActionIllust = false;
     }
 
     public void onIllustDream1()
@@ -1000,6 +1005,10 @@ public class DayEndManager : Scene {
                 break;
             }
 
+            // Every letter 'n' in the script text becomes a line break. Example: "abncd" shows as
+            // "ab", then a new line with "cd".
+            Label_Typing.GetComponent<UILabel>().text = typing.Substring(0, i + 1).Replace("n", "\n");
+
             // When the loop reaches the last character, it hands off to TypingNext, which advances
             // the script after 3 seconds.
             if (i + 1 >= typing.Length)
@@ -1007,10 +1016,6 @@ public class DayEndManager : Scene {
                 StartCoroutine(TypingNext());
                 break;
             }
-
-            // Every letter 'n' in the script text becomes a line break. Example: "abncd" shows as
-            // "ab", then a new line with "cd".
-            Label_Typing.GetComponent<UILabel>().text = typing.Substring(0, i + 1).Replace("n", "\n");
             yield return new WaitForSeconds(0.2f);
         }
     }
@@ -1019,6 +1024,7 @@ public class DayEndManager : Scene {
     IEnumerator TypingNext()
     {
         yield return new WaitForSeconds(3.0f);
+        isActionIllust = false;
         mDayEndIndex += 1;
         loadDayEndData();
     }
@@ -1124,8 +1130,8 @@ public class DayEndManager : Scene {
     public override void onBackPressed()
     {
         Debug.Log("뀨뀨뀨뀨뀨뀨뀨뀨뀨뀨뀨");
-        // While an illustration or typing sequence runs, back is ignored because those coroutines
-        // advance the index themselves.
+        // While a fade, illustration or typing sequence runs, back is ignored because those
+        // coroutines advance the index themselves.
         if (isActionIllust)
             return;
 

@@ -95,6 +95,8 @@ public class InferenceManager : Scene
 		// The saved index is the last untagged dialogue row reached, so a resumed session starts
 		// on a row every branch shares.
 		mInferenceIndex = UserInfoManager.instance().getSaveInferecneIndex();
+		// The wrong answers saved so far count on in a resumed session.
+		mEnergy = UserInfoManager.instance().getSaveEnergy();
 
 		loadInferenceData();
 	}
@@ -459,6 +461,8 @@ public class InferenceManager : Scene
 		else{
 			characterFocus(data.character_focus);
 			characterUIChanage(data, Character_L, "L", data.character_L_body, data.character_L_face, data.character_L_acc, "L_CharAlphaAnim");
+			// Focus again once the new body is set, so the shadow copies it and not the last one.
+			characterFocus(data.character_focus);
 		}
 		
 		
@@ -481,9 +485,9 @@ public class InferenceManager : Scene
 		} 
 		else 
 		{
-			// On the right slot, focus is applied after the sprite is swapped, unlike the left and
-			// centre slots. Focus 0 and 3 copy the current sprite into the shadow, so for the
-			// right side the shadow shows the new body.
+			// On the right slot, focus is applied after the sprite is swapped, as it is again on the
+			// left. Focus 0, 1 and 3 copy the current sprite into the shadow, so the shadow shows
+			// the new body.
 			characterUIChanage(data, Character_R, "R", data.character_R_body, data.character_R_face, data.character_R_acc, "R_CharAlphaAnim");
 			characterFocus(data.character_focus);
 		}
@@ -770,12 +774,14 @@ public class InferenceManager : Scene
 
 			Sprite shadowSprite = Character_L.GetComponent<UI2DSprite> ().sprite2D;
 			
+			Character_L.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().enabled = true;
 			Character_L.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().sprite2D = shadowSprite;
 			Character_L.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().color = charShadow;
 
 
 			Sprite shadowSprite_R = Character_R.GetComponent<UI2DSprite> ().sprite2D;
 
+			Character_R.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().enabled = true;
 			Character_R.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().sprite2D = shadowSprite_R;
 			Character_R.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().color = charShadow;
 		
@@ -838,7 +844,7 @@ public class InferenceManager : Scene
 			// the entry animation plays. This throws if the bundle has no sprite with that name.
 			string spriteIndexString = illust.name.Substring(0, 1);
 			
-			if (!mCharacter[mPosionIndex].Contains(spriteIndexString)) 
+			if (!mCharacter[mPosionIndex].StartsWith(spriteIndexString)) 
 			{
 				mCharacter[mPosionIndex] = illust.name;
 				
@@ -856,7 +862,7 @@ public class InferenceManager : Scene
 				characterUI.GetComponent<Animation>().enabled = true;
 				characterUI.GetComponent<Animation>().Play(anim);
 			} 
-			else if (mCharacter[mPosionIndex].Contains(spriteIndexString)) 
+			else if (mCharacter[mPosionIndex].StartsWith(spriteIndexString)) 
 			{
 				characterUI.GetComponent<AnimatedColor>().color = charTrue;
 				characterUI.GetComponent<UI2DSprite>().color = charTrue;
@@ -1056,6 +1062,8 @@ public class InferenceManager : Scene
 		FadeOut ();
 		yield return new WaitForSeconds(1.5f);
 		Base._instance.setStoryType(Strings.TYPE_GAMEOVER);
+		// The inference starts again with no wrong answers after a game over.
+		UserInfoManager.instance().setSaveEnergy(0);
 
 		yield return new WaitForSeconds(0.5f);
 
@@ -1146,7 +1154,7 @@ public class InferenceManager : Scene
 			string[] urlArray = new string[urlName.Length];
 			
 			for (int i = 0; i < urlName.Length; i++) {
-				urlArray [i] = string.Format ("{0}{1}", "http://assets.example/Whokilledher/Android/", urlName [i]);
+				urlArray [i] = string.Format ("{0}{1}", "https://assets.example/Whokilledher/Android/", urlName [i]);
 				
 				Debug.Log ("urls : " + urlArray [i]);
 			}
@@ -1160,7 +1168,7 @@ public class InferenceManager : Scene
 			Singleton<AssetBundleManager>.Instance.downloadFailed = null;
 			Singleton<AssetBundleManager>.Instance.unloadPool ();
 
-			StartCoroutine (Singleton<AssetBundleManager>.Instance.assetBundleRequest ("http://assets.example/Whokilledher/Android/" + Strings.PATH_CHARACTER, 1));
+			StartCoroutine (Singleton<AssetBundleManager>.Instance.assetBundleRequest ("https://assets.example/Whokilledher/Android/" + Strings.PATH_CHARACTER, 1));
 		}
 	}
 

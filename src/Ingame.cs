@@ -788,9 +788,11 @@ public class Ingame : MonoSingleton<Ingame>
             Character_C.SetActive(false);
             Character_R.SetActive(true);
             Sprite charSprite = Character_L.GetComponent<UI2DSprite>().sprite2D;
+            Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
             Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = charSprite;
             Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
             Sprite charSprite2 = Character_R.GetComponent<UI2DSprite>().sprite2D;
+            Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
             Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = charSprite2;
             Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
         }
@@ -982,7 +984,7 @@ public class Ingame : MonoSingleton<Ingame>
             // the alpha animation.
             String charQ = bodySprite.name.Substring(0, 1);
 
-            if (mCharacter[mPosionIndex].Contains(charQ))
+            if (mCharacter[mPosionIndex].StartsWith(charQ))
             {
                 characterUI.GetComponent<UI2DSprite>().color = charTrue;
                 characterUI.GetComponent<UI2DSprite>().sprite2D = bodySprite;

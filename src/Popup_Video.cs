@@ -59,6 +59,7 @@ public class Popup_Video : Layer {
 	}
 
     public void onCancel() {
+        WWWManager.Instance.OnHttpRequest -= onHttpRequest;
         Destroy(gameObject);
     }
 
@@ -101,6 +102,7 @@ public class Popup_Video : Layer {
 
 		if (www.error != null) {
 			Debug.Log("[Error] " + www.error);
+			WWWManager.Instance.OnHttpRequest -= onHttpRequest;
 			return;
 		} else {
 			

@@ -51,6 +51,8 @@ public class RememberScene : Scene {
     public UI2DSprite[] mSprite_Illust;
     public GameObject Illust_Anim;
     public GameObject Prefab_Illust_Anim;
+    // 재생 중인 일러스트 패널 (Prefab_Illust_Anim 의 복사본)
+    private GameObject mIllust_Panel;
 
     public static event System.Action EventUpdateGold;
 
@@ -534,7 +536,7 @@ public class RememberScene : Scene {
         mSprite_Noise.GetComponent<TweenAlpha>().PlayForward();
         // The frame array is rebuilt every time, and the sprites come from the asset bundle on
         // each call.
-        mSprite_Noise.GetComponent<UI2DSpriteAnimation>().frames = new Sprite[9];
+        mSprite_Noise.GetComponent<UI2DSpriteAnimation>().frames = new Sprite[7];
         mSprite_Noise.GetComponent<UI2DSpriteAnimation>().framesPerSecond = 60;
         mSprite_Noise.GetComponent<UI2DSpriteAnimation>().frames[0] =
                     Singleton<AssetBundleManager>.Instance.getObject("bg_p11_1", typeof(Sprite)) as Sprite;
@@ -574,6 +576,7 @@ public class RememberScene : Scene {
             // Each playback creates its own panel under Illust_Background. CoroutineDestroy
             // removes it after about eight seconds.
             GameObject Panel = GameObject.Instantiate(Prefab_Illust_Anim) as GameObject;
+            mIllust_Panel = Panel;
             Panel.transform.parent = Illust_Background.transform;
             Panel.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
             Panel.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -607,6 +610,7 @@ public class RememberScene : Scene {
             Sprite mSprite_Eight = Singleton<AssetBundleManager>.Instance.getObject("d2_8", typeof(Sprite)) as Sprite;
 
             GameObject Panel = GameObject.Instantiate(Prefab_Illust_Anim) as GameObject;
+            mIllust_Panel = Panel;
             Panel.transform.parent = Illust_Background.transform;
             Panel.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
             Panel.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -629,6 +633,9 @@ public class RememberScene : Scene {
         // The panel is shown for five seconds, then fades out over two seconds. A three-second
         // wait follows before it is destroyed and the top bar is shown again.
         yield return new WaitForSeconds(5.0f);
+        // A tap on the illustration may already have closed it.
+        if (destory == null)
+            yield break;
         // A fade is added only when the panel has no TweenAlpha yet. If it already has one, it is
         // destroyed after the wait without a fade.
         if (destory.GetComponent<TweenAlpha>() == null)
@@ -642,6 +649,8 @@ public class RememberScene : Scene {
             destory.GetComponent<TweenAlpha>().PlayForward();
         }
         yield return new WaitForSeconds(3.0f);
+        if (destory == null)
+            yield break;
         isActionIllust = false;
         TopPrefab.SetActive(true);
         Destroy(destory.gameObject);
@@ -652,7 +661,7 @@ public class RememberScene : Scene {
     {
         isActionIllust = false;
         TopPrefab.SetActive(true);
-        Destroy(Prefab_Illust_Anim);
+        Destroy(mIllust_Panel);
         Object_Illust.SetActive(false);
     }
 
@@ -673,7 +682,7 @@ public class RememberScene : Scene {
     {
         isActionIllust = false;
         TopPrefab.SetActive(true);
-        Destroy(Prefab_Illust_Anim);
+        Destroy(mIllust_Panel);
         Object_Illust.SetActive(false);
     }
 

@@ -18,7 +18,7 @@ public class Scene : MonoBehaviour {
 		{
 			mDatas = new Dictionary<string, object>();
 		}
-		mDatas.Add(key, value);
+		mDatas[key] = value;
 	}
 
 	public virtual object getData(string key)

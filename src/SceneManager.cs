@@ -120,11 +120,15 @@ public class SceneManager : Singleton<SceneManager> {
 			case SceneManager.ACTION_REPLACE:
 				var last = mSceneManager.Count > 0 ? mSceneTemp.ContainsKey(lastSceneName()) ? mSceneTemp[lastSceneName()] : GameObject.Find(lastSceneName()) : null;
 				yield return StartCoroutine(pushSceneForCoroutine(last, mNextSceneName, TYPE_DESTROY, mNextData));
-				mSceneManager.Pop();
+				if (mSceneManager.Count > 0)
+				{
+					mSceneManager.Pop();
+				}
 				mSceneManager.Push(mNextSceneName);
 				break;
 			case SceneManager.ACTION_POP:
-	            if (mSceneManager.Count > 0)
+	            // 마지막 한 씬은 빼지 않는다: 그 아래 보여줄 씬이 없다
+	            if (mSceneManager.Count > 1)
 	            {
 	                GameObject sceneObject = mSceneManager.Count > 0 ? GameObject.Find(mSceneManager.Peek()) : null;
 

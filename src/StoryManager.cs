@@ -151,10 +151,9 @@ public class StoryManager : Scene
 				mListStory = XmlParser.Read<IngameData>("xml/DayStart/Play_" + mPlay + "/DayStart_" + saveIndex, false);
 			}
 
-			loadStoryData ();
-			// The type is stored after loadStoryData, so if the first row is type 10 or 2003 the
-			// check sees the old mStoryType.
+			// The type is stored before loadStoryData, so a first row of type 10 or 2003 sees it.
 			mStoryType = type;
+			loadStoryData ();
 			onMiddleAD(mStoryType);
 			// Clearing the shared story type keeps a later entry to this scene from replaying the
 			// same script type by mistake.
@@ -440,11 +439,11 @@ public class StoryManager : Scene
 		}
 		else
 		{
-			// Focus is applied after the slot is hidden or before it is drawn for left and centre,
-			// but after drawing for the right slot, so the right shadow copies the newly set body
-			// sprite.
+			// Focus is applied before the left slot is drawn and again after, as after drawing for
+			// the right slot, so the left and right shadows copy the newly set body sprite.
 			characterFocus(data.character_focus);
 			characterUIChanage(data, Character_L, "L", data.character_L_body, data.character_L_face, data.character_L_acc, "L_CharAlphaAnim");
+			characterFocus(data.character_focus);
 		}
 
 		if (data.character_C_body.Equals(string.Empty))
@@ -581,10 +580,12 @@ public class StoryManager : Scene
 			Character_R.SetActive(true);
 
 			Sprite temp = Character_L.GetComponent<UI2DSprite>().sprite2D;
+			Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
 			Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = temp;
 			Character_L.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
 
 			temp = Character_R.GetComponent<UI2DSprite>().sprite2D;
+			Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().enabled = true;
 			Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().sprite2D = temp;	
 			Character_R.transform.FindChild("Shadow").GetComponent<UI2DSprite>().color = charShadow;
 		}
@@ -645,7 +646,7 @@ public class StoryManager : Scene
 			// share that first letter count as the same character. The new body is then swapped in
 			// at full colour without replaying the entrance animation.
 			string characterData = characterSprite.name.Substring(0, 1);
-			if(mCharacter[mPosionIndex].Contains(characterData))
+			if(mCharacter[mPosionIndex].StartsWith(characterData))
 			{
 				characterUI.GetComponent<AnimatedColor>().color = charTrue;
 				characterUI.GetComponent<UI2DSprite>().color = charTrue;
@@ -1021,7 +1022,7 @@ public class StoryManager : Scene
 
 			for(int i = 0; i < stringBundle.Length; ++i)
 			{
-				urls[i] = string.Format("{0}{1}", "http://cdn.example/Whokilledher/Android/", stringBundle[i]);
+				urls[i] = string.Format("{0}{1}", "https://cdn.example/Whokilledher/Android/", stringBundle[i]);
 				Debug.Log ("urls : " + urls[i]);
 			}
 			StartCoroutine (Singleton<AssetBundleManager>.Instance.assetBundleRequestArray (urls, 1));
@@ -1034,7 +1035,7 @@ public class StoryManager : Scene
 			Singleton<AssetBundleManager>.Instance.downloadFailed = null;
 			Singleton<AssetBundleManager>.Instance.unloadPool ();
 
-			StartCoroutine (Singleton<AssetBundleManager>.Instance.assetBundleRequest ("http://cdn.example/Whokilledher/Android/" + Strings.PATH_CHARACTER, 1));
+			StartCoroutine (Singleton<AssetBundleManager>.Instance.assetBundleRequest ("https://cdn.example/Whokilledher/Android/" + Strings.PATH_CHARACTER, 1));
 		}
 	}
 

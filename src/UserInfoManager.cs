@@ -288,6 +288,11 @@ public class UserInfoManager
 		save("inferenceQuizNum", num);
 	}
 
+	public int getSaveEnergy()
+	{
+		return loadInt("energy");
+	}
+
 	public void setSaveEnergy(int energy)
 	{
 		save("energy", energy);

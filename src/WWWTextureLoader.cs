@@ -49,5 +49,6 @@ public class WWWTextureLoader : MonoBehaviour
             // Call event for failing.
             _onLoad(null);
         }
+        www.Dispose();
     }
 }

@@ -268,8 +268,9 @@ public class BootTests
 		CameraFacingBillboard board = Player.SceneRoot("Billboard", typeof(CameraFacingBillboard)).GetComponent<CameraFacingBillboard>();
 		board.m_Camera.transform.rotation = new Quaternion(0f, 0.70710677f, 0f, 0.70710677f);
 		Player.Frame();
+		// Turned the same way as the camera, so its front faces the viewer.
 		Vector3 facing = board.transform.rotation * new Vector3(0f, 0f, 1f);
-		Assert.Equal(-1f, facing.x, 3);
+		Assert.Equal(1f, facing.x, 3);
 		Assert.Equal(0f, facing.z, 3);
 
 		Assert.DoesNotContain("error:", Harness.Output());
