@@ -72,5 +72,12 @@ public class AdTests
 		Assert.DoesNotContain("server: GET /becomeAD/standin/img/", Harness.Output());
 		Texture icon = Lib().iconParent.GetChild(4).GetChild(0).GetComponent<RawImage>().texture;
 		Assert.Equal(4, icon.width);
+
+		// An image download that gets no answer at all (no headers) leaves the image out, and the ad still shows.
+		Harness.Do("tap BC21ADLibSample.Mid");
+		System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", "http://127.0.0.1:1");
+		Player.Wait(1);
+		Assert.True(Lib().mid.activeSelf);
+		Assert.DoesNotContain("error:", Harness.Output());
 	}
 }

@@ -116,6 +116,13 @@ public class BootTests
 		Harness.Do("tap MainManger.onClickStart remember", "wait 2");
 		Assert.NotNull(AssetBundleManager.Instance.getObject("broken0", typeof(Sprite)));
 		Assert.DoesNotContain("error:", Harness.Output());
+
+		// A bundle already in the pool is not fetched again, and its caller is still told it is complete.
+		bool complete = false;
+		AssetBundleManager.Instance.downloadComplete = () => complete = true;
+		Game.StartCoroutine(AssetBundleManager.Instance.assetBundleRequest("https://cdn.example/Whokilledher/Android/" + Strings.PATH_CHARACTER, 1));
+		Player.Frame();
+		Assert.True(complete);
 	}
 
 	// Job 3: Popup_Download, held as a scene would hold the prefab, downloads when its button is pressed.

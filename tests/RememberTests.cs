@@ -87,6 +87,18 @@ public class RememberTests
 			Assert.NotNull(GameObject.Find(Strings.SCENE_REMEMBER));
 			Assert.Null(GameObject.Find("Prefab_Illust_Anim(Clone)"));
 			Assert.True(room.TopPrefab.activeSelf);
+
+			// A tap on the illustration closes it at once; played again, it runs its full time.
+			Harness.Do("tap RememberScene.onClickIllust Button_Dream_1", "wait 1", "tap RememberScene.onClickIllustImg", "wait 1");
+			Assert.Null(GameObject.Find("Prefab_Illust_Anim(Clone)"));
+			Assert.True(room.TopPrefab.activeSelf);
+			Harness.Do("tap RememberScene.onClickIllust Button_Dream_1", "wait 7");
+			Assert.NotNull(GameObject.Find("Prefab_Illust_Anim(Clone)"));
+			Assert.True(room.Object_Illust.activeSelf);
+			Harness.Do("wait 2");
+			Assert.Null(GameObject.Find("Prefab_Illust_Anim(Clone)"));
+			Assert.True(room.TopPrefab.activeSelf);
+			Assert.DoesNotContain("error:", Harness.Output());
 		}
 	}
 

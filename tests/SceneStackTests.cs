@@ -88,4 +88,28 @@ public class SceneStackTests
 		Assert.True(main == null);
 		Assert.True(GameObject.Find("Remember").activeInHierarchy);
 	}
+
+	// The stack's ends: popping its only scene keeps it shown; replace on an empty stack pushes the new scene,
+	// whose data put twice under one key keeps the last value.
+	[Fact]
+	public void PopOfTheOnlySceneAndReplaceOnAnEmptyStack()
+	{
+		Harness.Start();
+		Player.Wait(1);
+		Assert.Equal("Boot", Stack());
+		SceneManager.Instance.popScene();
+		Player.Wait(1);
+		Assert.Equal("Boot", Stack());
+		Assert.NotNull(GameObject.Find("Boot"));
+		Assert.DoesNotContain("error:", Harness.Output());
+
+		Harness.Start("ADSample");
+		SceneManager.Instance.replaceScene(Strings.SCENE_TUTORIAL);
+		Player.Wait(1);
+		Assert.Equal(Strings.SCENE_TUTORIAL, Stack());
+		Scene tutorial = SceneManager.Instance.lastScene();
+		tutorial.putData("day", 1);
+		tutorial.putData("day", 2);
+		Assert.Equal(2, tutorial.getData("day"));
+	}
 }

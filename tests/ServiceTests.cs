@@ -151,6 +151,11 @@ public class ServiceTests
 		Assert.Equal(1, Harness.User.getSaveVideoCnt());
 		Harness.Do("tap Popup_Video.onClcikVideo Button_Cancle");
 		Assert.Null(Harness.Find<Popup_Video>());
+
+		// A popup closed before the server date comes back leaves the saved date alone.
+		Harness.User.setSaveDayCheck("2020-01-01");
+		Harness.Do("tap Base.onPopupVideo", "tap Popup_Video.onClcikVideo Button_Cancle", "wait 1");
+		Assert.Equal("2020-01-01", Harness.User.getSaveDayCheck());
 	}
 
 	// On the same server date the count is kept: the tenth video pays, the eleventh is refused.
@@ -233,6 +238,14 @@ public class ServiceTests
 		string text = Harness.Output();
 		Assert.Equal(1, Count(text, "ad: didGiveRewardItem cv1 key1"));
 		Assert.Contains("ad: didGiveRewardItem cv2 key2", text);
+
+		// A reward whose confirmation never comes back pays nothing; the next launch hands it again and it pays once.
+		IgaworksUnityPluginAOS.OnDidGiveRewardItemRequestResult = null;
+		IgaworksUnityPluginAOS.Common.handReward("c3", "camp", "50", "cv3", "key3");
+		Assert.Equal(130, Harness.User.getGold());
+		Harness.StartToMain(Harness.Save);
+		IgaworksUnityPluginAOS.Common.handReward("c3", "camp", "50", "cv3", "key3");
+		Assert.Equal(180, Harness.User.getGold());
 	}
 
 	// Job 18: WWWManager answers its get and post with the request id; WWWTextureLoader hands the texture, or null on failure.

@@ -102,11 +102,12 @@ public class StoreDayEndTests
 		Assert.False(dayEnd.Popup_Msg_Select.activeSelf);
 		Assert.Equal("모든 이야기가 한 사람을 가리키지는 않아.", Talk());
 
-		// 13 (dream illustration), 14 (typing) and the crime animation advance by themselves.
+		// 13 (dream illustration), 14 (typing) and the crime animation advance by themselves; taps meanwhile
+		// skip nothing.
 		Harness.Do("tap DayEndManager.onClickNext");
 		for (int i = 0; i < 300 && !dayEnd.CrimeAnimation.activeSelf; i++)
 		{
-			Player.Wait(0.1f);
+			Harness.Do("wait 0.1", "tap DayEndManager.onClickNext");
 		}
 		// The crime overlay hides a second after its animation's end event.
 		Harness.Do("wait 1.8");
