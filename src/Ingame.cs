@@ -102,14 +102,20 @@ public class Ingame : MonoSingleton<Ingame>
 
     public static event Action EventUpdateGold;
 
-    void onEnable()
+    void OnEnable()
     {
-        EventUpdateGold();
+        if (EventUpdateGold != null)
+        {
+            EventUpdateGold();
+        }
     }
 
-    void onDisable()
+    void OnDisable()
     {
-        EventUpdateGold();
+        if (EventUpdateGold != null)
+        {
+            EventUpdateGold();
+        }
     }
 
     void Start()
