@@ -1,4 +1,4 @@
-// Job 16 (ads from the ad service, the ADSample scene) and BC21ADLib's rules: ad-code rotation, image cache.
+// Ads from the ad service (the ADSample scene) and BC21ADLib's rules: ad-code rotation, image cache.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

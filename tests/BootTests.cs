@@ -8,7 +8,7 @@ public class BootTests
 
 	static MainManger Main { get { return (MainManger)Object.FindObjectOfType(typeof(MainManger)); } }
 
-	// Job 1: ads set up, logo, title art by saved play, then the main scene.
+	// Ads set up, logo, title art by saved play, then the main scene.
 	[Fact]
 	public void BootShowsLogoTitleThenMain()
 	{
@@ -48,7 +48,7 @@ public class BootTests
 		Assert.False((button == "Button_Start_1" ? Main.Button_Start_2 : Main.Button_Start_1).activeSelf);
 	}
 
-	// Job 2: sound switch kept over a restart, yellow-ID reward on resume, account link, menu popups.
+	// Sound switch kept over a restart, yellow-ID reward on resume, account link, menu popups.
 	[Fact]
 	public void MainMenuButtons()
 	{
@@ -94,7 +94,7 @@ public class BootTests
 		Assert.Equal(!adHide, Harness.Find<BC21ADLib>().end[(int)BC21ADLib.orientation].activeSelf);
 	}
 
-	// Job 3: the download popup fetches the four bundles with progress and count, saves it, and later starts reload them.
+	// The download popup fetches the four bundles with progress and count, saves it, and later starts reload them.
 	[Fact]
 	public void StoryDownloadSavedAndReloaded()
 	{
@@ -125,7 +125,7 @@ public class BootTests
 		Assert.True(complete);
 	}
 
-	// Job 3: Popup_Download, held as a scene would hold the prefab, downloads when its button is pressed.
+	// Popup_Download, held as a scene would hold the prefab, downloads when its button is pressed.
 	[Fact]
 	public void PopupDownloadPrefabDownloads()
 	{
@@ -165,7 +165,7 @@ public class BootTests
 		Assert.Equal(expected, string.Join(" ", seen));
 	}
 
-	// Job 4: third play -> start popup -> play 2 -> default start resets and enters the in-game scene with the prologue.
+	// Third play -> start popup -> play 2 -> default start resets and enters the in-game scene with the prologue.
 	[Fact]
 	public void StartPopupDefaultStartThenPrologue()
 	{
@@ -248,7 +248,7 @@ public class BootTests
 		Assert.Equal("", ending.message);
 	}
 
-	// Job 20: FpsCounter (F1), CameraShake, CameraFacingBillboard, CrimeAnimation (the day end's CrimeAnimation_2: StoreDayEndTests).
+	// FpsCounter (F1), CameraShake, CameraFacingBillboard, CrimeAnimation (the day end's CrimeAnimation_2: StoreDayEndTests).
 	[Fact]
 	public void SmallComponents()
 	{

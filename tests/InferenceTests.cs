@@ -19,7 +19,7 @@ public class InferenceTests
 		return inference.mSpriteCrash.GetComponent<UI2DSprite>().sprite2D.name;
 	}
 
-	// Job 10: talk, a right choice, found evidence presented through the notebook, the dream rows, then the
+	// Talk, a right choice, found evidence presented through the notebook, the dream rows, then the
 	// ending: recorded (ending 0 on the first play), played by the story scene, and the play moves on.
 	[Fact]
 	public void InferenceEndsInTheStoryEnding()

@@ -34,7 +34,7 @@ public class MapRoomTests
 		return Room.Label_Talk.text;
 	}
 
-	// Job 5: floor names and switch, day and clue labels, the locked computer room, the dormitory, the notebook, the back popup.
+	// Floor names and switch, day and clue labels, the locked computer room, the dormitory, the notebook, the back popup.
 	[Fact]
 	public void MapFloorsLabelsDormitoryNoteAndBack()
 	{
@@ -75,7 +75,7 @@ public class MapRoomTests
 		Assert.Equal(Strings.SCENE_INGAME, Harness.User.getSaveLastScene());
 	}
 
-	// Job 6: the select popup, a clue with its info popup saving an item, a character's choice saving a person, the way out.
+	// The select popup, a clue with its info popup saving an item, a character's choice saving a person, the way out.
 	[Fact]
 	public void RoomInquiryTalkAndOut()
 	{

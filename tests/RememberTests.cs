@@ -10,7 +10,7 @@ public class RememberTests
 		return StoryPlay.Get<RememberScene>(Strings.SCENE_REMEMBER);
 	}
 
-	// Job 11: after the third play a profile's behind story is bought for 750 gold and played by the story
+	// After the third play a profile's behind story is bought for 750 gold and played by the story
 	// scene, which returns to the room.
 	[Fact]
 	public void BehindStoryIsBoughtAndPlayed()

@@ -21,7 +21,7 @@ public class SceneStackTests
 		Harness.Do("tap MainManger.onClickStart load", "wait 3");
 	}
 
-	// Job 19: boot at the bottom, push, push-for-add (the store over the dormitory), pop back from it, pop to the main menu.
+	// Boot at the bottom, push, push-for-add (the store over the dormitory), pop back from it, pop to the main menu.
 	[Fact]
 	public void PushAddPopAndPopToMain()
 	{

@@ -1,4 +1,4 @@
-// Jobs 12-15, 17, 18 (popups, coupon, video ad, gold purchase, offerwall reward, web helpers) and the rules they rest on.
+// Popups, coupon, video ad, gold purchase, offerwall reward, web helpers, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using IgaworksUnityAOS;
@@ -22,7 +22,7 @@ public class ServiceTests
 		return text.Split(part).Length - 1;
 	}
 
-	// Job 12: the popups a player reaches open, do their buttons' work and close.
+	// The popups a player reaches open, do their buttons' work and close.
 	[Fact]
 	public void PopupsOpenDoTheirWorkAndClose()
 	{
@@ -68,7 +68,7 @@ public class ServiceTests
 		Assert.Null(Harness.Find<Popup_Move_Offewall>());
 	}
 
-	// Job 12 (Popup_Detec): the detective tools in the room scene, bought with enough gold, refused with too little.
+	// Popup_Detec: the detective tools in the room scene, bought with enough gold, refused with too little.
 	[Fact]
 	public void DetectiveToolsAreBoughtWithEnoughGoldOnly()
 	{
@@ -100,7 +100,7 @@ public class ServiceTests
 		Assert.Null(Harness.Find<Popup_Detected_Rens>());
 	}
 
-	// Job 13: a too short code is refused at once; a listed code pays COUPON_GOLD, store item 2 and the reward popup; the button then refuses.
+	// A too short code is refused at once; a listed code pays COUPON_GOLD, store item 2 and the reward popup; the button then refuses.
 	[Fact]
 	public void CouponFromTheMainMenu()
 	{
@@ -136,7 +136,7 @@ public class ServiceTests
 		Assert.Equal(Integers.COUPON_GOLD, Harness.User.getGold());
 	}
 
-	// Job 14: a new server date resets the day's count; a finished video pays VIDEO_GOLD.
+	// A new server date resets the day's count; a finished video pays VIDEO_GOLD.
 	[Fact]
 	public void VideoAdResetsByDateAndPays()
 	{
@@ -173,7 +173,7 @@ public class ServiceTests
 		Assert.Equal(Integers.VIDEO_DAY_COUNT, Harness.User.getSaveVideoCnt());
 	}
 
-	// Job 15: products come from the billing service at boot; the store answers unpaid; a paid, verified purchase pays once.
+	// Products come from the billing service at boot; the store answers unpaid; a paid, verified purchase pays once.
 	[Fact]
 	public void GoldPurchaseIsPaidOnlyWhenPaidAndVerified()
 	{
@@ -225,7 +225,7 @@ public class ServiceTests
 		Assert.Contains("ad: sendBuy coin_5000", Harness.Output());
 	}
 
-	// Job 17: a reward handed by the offerwall service pays its quantity once per reward key.
+	// A reward handed by the offerwall service pays its quantity once per reward key.
 	[Fact]
 	public void OfferwallRewardPaysOncePerKey()
 	{
@@ -248,7 +248,7 @@ public class ServiceTests
 		Assert.Equal(180, Harness.User.getGold());
 	}
 
-	// Job 18: WWWManager answers its get and post with the request id; WWWTextureLoader hands the texture, or null on failure.
+	// WWWManager answers its get and post with the request id; WWWTextureLoader hands the texture, or null on failure.
 	[Fact]
 	public void WebHelpersGetPostAndLoadTextures()
 	{

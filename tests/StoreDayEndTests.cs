@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 (store) and 8 (day end), joined as the player joins them: a prepared save, Main, load, the map's dormitory.
+// The store and the day end, joined as the player joins them: a prepared save, Main, load, the map's dormitory.
 public class StoreDayEndTests
 {
 	// Main with a save at the given play, day, day clue count and gold (prologue and tutorial done, bundles downloaded).
@@ -45,7 +45,7 @@ public class StoreDayEndTests
 		return slots;
 	}
 
-	// Job 7: the store from the dormitory lists the six items, sells the first one for gold, the top bar's gold
+	// The store from the dormitory lists the six items, sells the first one for gold, the top bar's gold
 	// follows, and closing it shows the map again.
 	[Fact]
 	public void StoreFromDormitoryBuysItemAndGoldFollows()
@@ -74,7 +74,7 @@ public class StoreDayEndTests
 		Assert.Equal(Strings.SCENE_INGAME, SceneManager.Instance.lastSceneName());
 	}
 
-	// Job 8: all of day 0's clues open the dormitory's day end; the choices play their own rows and come back
+	// All of day 0's clues open the dormitory's day end; the choices play their own rows and come back
 	// until all three are heard; the dream, typing, crime and item rows play; the next day's story is pushed.
 	[Fact]
 	public void DayEndPlaysChoicesAndStartsNextDayStory()

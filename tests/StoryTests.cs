@@ -45,7 +45,7 @@ static class StoryPlay
 
 public class StoryTests
 {
-	// Job 9: a day start plays, the map and day end follow, and the day end returns to the story scene kept
+	// A day start plays, the map and day end follow, and the day end returns to the story scene kept
 	// under them, where the next day's script plays.
 	[Fact]
 	public void DayEndReturnsToTheKeptStoryForTheNextDay()
