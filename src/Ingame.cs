@@ -229,7 +229,7 @@ public class Ingame : MonoSingleton<Ingame>
         // The skip button appears only on type 1 dialogue rows of a "Talk" script, and only for
         // rooms already marked as skippable. A room gets that mark when its type 59 row is
         // reached, in onSaveSkip.
-        if(UserInfoManager.instance().getSaveSkip(MAP_NAME_)&&mSkipType.Equals("Talk")&&mIngameData[mIngameIndex].type == 1)
+        if(UserInfoManager.instance().getSaveSkip(MAP_NAME_)&&mSkipType.Equals("Talk")&&mIngameData[mIngameIndex].type == Integers.XML_TYPE_TALK)
         {
             Button_Skip.SetActive(true);
         }
@@ -240,7 +240,7 @@ public class Ingame : MonoSingleton<Ingame>
 
         switch (mIngameData[mIngameIndex].type)
         {
-		case 59:
+		case Integers.XML_POPUP_CHARACTER_TALK:
             onSaveSkip(MAP_NAME_);
             Object_Chacter.SetActive(true);
 			Character_L.GetComponent<BoxCollider2D>().enabled = true;
@@ -279,7 +279,7 @@ public class Ingame : MonoSingleton<Ingame>
 
 
                 break;
-		case 61:
+		case Integers.XML_CHARACTER_TALK_LEFT:
                 if (mTag == 0)
                 {
                     Object_Chacter.SetActive(true);
@@ -311,7 +311,7 @@ public class Ingame : MonoSingleton<Ingame>
                     IngameLayout(mIngameData[mIngameIndex]);
                 }
                 break;
-		case 62:
+		case Integers.XML_CHARACTER_TALK_RIGHT:
                 if (mTag == 0)
                 {
                     Object_Chacter.SetActive(true);
@@ -343,13 +343,13 @@ public class Ingame : MonoSingleton<Ingame>
                     Object_Talk.SetActive(true);
                 }
                 break;
-		case 1:
+		case Integers.XML_TYPE_TALK:
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 IngameLayout(mIngameData[mIngameIndex]);
                 break;
 
-		case 30:
+		case Integers.XML_POPUP_KINDSELECT_NOTALK:
 			// Layout is applied only when this is the first row, so a returning menu keeps the
 			// current scene.
 			if (mIngameIndex == 0) {
@@ -377,7 +377,7 @@ public class Ingame : MonoSingleton<Ingame>
                 Object_Talk.SetActive(false);
                 Object_Chacter.SetActive(false);
                 break;
-        case 9999:
+        case Integers.XML_HIDDEN_ITEM:
                 mHiddenItem = mIngameData[mIngameIndex].hidden_item;
                 Debug.Log("히든 아이템 타입 : " + mHiddenItem);
                 // If the needed store item is owned, the hidden-item script plays. Otherwise the
@@ -394,7 +394,7 @@ public class Ingame : MonoSingleton<Ingame>
                     
                 }
             break;
-		case 40:
+		case Integers.XML_POPUP_KINDSELECT_TALK:
 			if (mIngameIndex == 0) {
 				IngameLayout (mIngameData[mIngameIndex]);
 			}
@@ -423,12 +423,12 @@ public class Ingame : MonoSingleton<Ingame>
                 Object_Talk.SetActive(false);
                 Object_Chacter.SetActive(false);
                 break;
-		case 50:
+		case Integers.XML_POPUP_INFO:
                 openPopupInfo(mIngameData[mIngameIndex], Popup_Info, 0.5f, 0f, 1f);
                 break;
 
 		// 5678 resets the branch and jumps back to the current character's row for another choice.
-		case 5678:
+		case Integers.XML_CHARACTER_TALK_END:
                 mTag = 0;
                 mIngameIndex = 0;
                 mTop.SetActive(true);
@@ -463,7 +463,7 @@ public class Ingame : MonoSingleton<Ingame>
                 break;
             
 		// 1234 ends a clue branch and returns to free search, with tag and index reset.
-		case 1234:                                  
+		case Integers.XML_TYPE_END_CLUETALK:                                  
                 mTag = 0;
                 mIngameIndex = 0;
                 Object_Talk.SetActive(false);
@@ -485,13 +485,12 @@ public class Ingame : MonoSingleton<Ingame>
             mSuggestData = null;
         }
         mSuggestData = new List<IngameData>();
-        int idx = mType;
 
         String side = String.Empty;
-        switch (idx)
+        switch (mType)
         {
-            case 61: side = "L"; break;
-            case 62: side = "R"; break;
+            case Integers.XML_CHARACTER_TALK_LEFT: side = "L"; break;
+            case Integers.XML_CHARACTER_TALK_RIGHT: side = "R"; break;
             default: side = "L"; break;
         }
 
@@ -526,18 +525,18 @@ public class Ingame : MonoSingleton<Ingame>
         
         switch (mSuggestData[mSuggestIndex].type)
         {
-            case 80:
+            case Integers.XML_SUGGEST:
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 IngameLayout(mSuggestData[mSuggestIndex]);
                 break;
 
-            case 50:
+            case Integers.XML_POPUP_INFO:
                 openPopupInfo(mSuggestData[mSuggestIndex], Popup_Info, 0.5f, 0f, 1f);
                 break;
 
             // The end of a suggestion returns to the choice popup of the current character's row.
-            case 5678:
+            case Integers.XML_CHARACTER_TALK_END:
                 NEXT_TYPE = string.Empty;
                 mTag = 0;
                 mSuggestIndex = 0;              
@@ -598,14 +597,14 @@ public class Ingame : MonoSingleton<Ingame>
         switch (mListHidden[mIngameIndex].type) 
         {
             // 히든아이템획득 타입 시작
-            case 8888:
+            case Integers.XML_HIDDEN_TALK:
                 Debug.Log("아이템 얻고 히든아이템 인덱스 : " + mIngameIndex);
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 IngameLayout(mListHidden[mIngameIndex]);
                 break;
             // 아이템획득 타입
-            case 50:
+            case Integers.XML_POPUP_INFO:
                 hiddenCheck = true;
                 // The hidden item is marked as found when its type 50 row shows, before the player
                 // confirms the popup.
@@ -613,7 +612,7 @@ public class Ingame : MonoSingleton<Ingame>
                 openPopupInfo(mListHidden[mIngameIndex], Popup_Info, 0.5f, 0f, 1f);                
                 break;
             // 단서 타입
-            case 7777:
+            case Integers.XML_HIEEND_ITEM_END:
                 // Type 7777 ends the hidden script and returns to clue search. Clearing
                 // hiddenCheck makes later items count toward the day total again.
                 hiddenCheck = false;
@@ -901,7 +900,7 @@ public class Ingame : MonoSingleton<Ingame>
         // This advances over the run of consecutive type 1 rows, then lets loadIngameData show the
         // first row of any other type. The inner check can never be true, because the loop
         // condition already requires type 1.
-        while (UserInfoManager.instance().getSaveSkip(MAP_NAME_)&&mSkipType.Equals("Talk") && mIngameData[mIngameIndex].type == 1)
+        while (UserInfoManager.instance().getSaveSkip(MAP_NAME_)&&mSkipType.Equals("Talk") && mIngameData[mIngameIndex].type == Integers.XML_TYPE_TALK)
         {
             if(mIngameData[mIngameIndex].type != 1)
             {
@@ -1074,7 +1073,7 @@ public class Ingame : MonoSingleton<Ingame>
         {
             closePopup(Popup_Select);
             reDataSetting(MAP_NAME_, mPlay, mDay, "Talk");
-            if (UserInfoManager.instance().getSaveSkip(MAP_NAME_) && mSkipType.Equals("Talk") && mIngameData[mIngameIndex].type == 1)
+            if (UserInfoManager.instance().getSaveSkip(MAP_NAME_) && mSkipType.Equals("Talk") && mIngameData[mIngameIndex].type == Integers.XML_TYPE_TALK)
             {
                 Button_Skip.SetActive(true);
             }
@@ -1138,11 +1137,11 @@ public class Ingame : MonoSingleton<Ingame>
         // gives 3, and mTag becomes 3, so only tag 3 rows and shared tag 0 rows play. A name
         // without a number after the prefix makes int.Parse throw.
         String str = button.name.Substring(12);
-        int num = int.Parse(str);
-        Debug.Log("clue : " + num);
-        if (button.name.Equals("Button_Clue_" + num))
+        int clueNumber = int.Parse(str);
+        Debug.Log("clue : " + clueNumber);
+        if (button.name.Equals("Button_Clue_" + clueNumber))
         {
-            mTag = num;
+            mTag = clueNumber;
             Object_Clue.SetActive(false);
             onNextCallback();
         }
@@ -1188,7 +1187,7 @@ public class Ingame : MonoSingleton<Ingame>
 
             // mType 61 selects the left character's branch and 62 the right. onClickCharTalk and
             // SuggestDataSetting read it.
-            mType = 61;
+            mType = Integers.XML_CHARACTER_TALK_LEFT;
             Debug.Log("L mType : " + mType);
             Invoke("_isActionAnimation", 1f);
         }
@@ -1205,7 +1204,7 @@ public class Ingame : MonoSingleton<Ingame>
 
 			Character_R.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().enabled = false;
 
-			mType = 62;
+			mType = Integers.XML_CHARACTER_TALK_RIGHT;
             Debug.Log("R mType : " + mType);
             Invoke("_isActionAnimation", 1f);
         }
@@ -1227,7 +1226,7 @@ public class Ingame : MonoSingleton<Ingame>
         // cleared so the next visit starts fresh.
         if (!isCharCheck)
         {
-            mType = 61;
+            mType = Integers.XML_CHARACTER_TALK_LEFT;
         }
         isCharCheck = false;
         // loadIngameData runs for each row passed, so rows between here and the target are each
@@ -1277,11 +1276,11 @@ public class Ingame : MonoSingleton<Ingame>
         // script's tag values must match these.
         if (button.name.Equals("Btn_Msg_1"))
         {
-            if (mType == 61)
+            if (mType == Integers.XML_CHARACTER_TALK_LEFT)
             {
                 mTag = 71;
             }
-            if (mType == 62)
+            if (mType == Integers.XML_CHARACTER_TALK_RIGHT)
             {
                 mTag = 74;
             }
@@ -1289,11 +1288,11 @@ public class Ingame : MonoSingleton<Ingame>
         }
         if (button.name.Equals("Btn_Msg_2"))
         {
-            if (mType == 61)
+            if (mType == Integers.XML_CHARACTER_TALK_LEFT)
             {
                 mTag = 72;
             }
-            if (mType == 62)
+            if (mType == Integers.XML_CHARACTER_TALK_RIGHT)
             {
                 mTag = 75;
             }
@@ -1301,11 +1300,11 @@ public class Ingame : MonoSingleton<Ingame>
         }
         if (button.name.Equals("Btn_Msg_3"))
         {
-            if (mType == 61)
+            if (mType == Integers.XML_CHARACTER_TALK_LEFT)
             {
                 mTag = 73;
             }
-            if (mType == 62)
+            if (mType == Integers.XML_CHARACTER_TALK_RIGHT)
             {
                 mTag = 76;
             }
@@ -1321,7 +1320,7 @@ public class Ingame : MonoSingleton<Ingame>
             mIngameIndex = 0;
             // Leaving a conversation returns to the type 59 character-select row, searched from
             // the start of the script.
-            mType = 59;
+            mType = Integers.XML_POPUP_CHARACTER_TALK;
             while (mType != mIngameData[mIngameIndex].type)
             {
                 mIngameIndex++;
@@ -1563,12 +1562,11 @@ public class Ingame : MonoSingleton<Ingame>
 
     public void onClickHiddenItem(GameObject button)
     {
-        int num;
         // The Substring offset 14 is the length of "Button_Hidden_". Every hidden button sets the
         // same tag 5, whatever its number.
         String str = button.name.Substring(14);
-        num = int.Parse(str);
-        if (button.name.Equals("Button_Hidden_" + num))
+        int hiddenNumber = int.Parse(str);
+        if (button.name.Equals("Button_Hidden_" + hiddenNumber))
         {
             mTag = 5;
             Object_Clue.SetActive(false);

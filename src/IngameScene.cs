@@ -8,7 +8,7 @@ public class IngameScene : Scene
 {
     private const float ALPHA_DURATION = 0.8f;
 
-    private static System.Action tm = null;
+    private static System.Action updateGoldHandlers = null;
     
     public GameObject Defalut_Talk;
     public UILabel Defalut_Text;
@@ -284,8 +284,7 @@ public class IngameScene : Scene
 
         // Room buttons are named so that the map name starts at character 4; that suffix is stored
         // in the static MAP_NAME.
-        string tempMapName = button.name.Substring(4).ToString();
-        MAP_NAME = tempMapName;
+        MAP_NAME = button.name.Substring(4);
 
         Debug.Log(MAP_NAME);
         Button_DayEnd.SetActive(false);
@@ -615,18 +614,18 @@ public class IngameScene : Scene
     }
 
     /// <summary>
-    /// Handlers go into the static delegate tm, so they are shared by all instances and stay after
-    /// the scene is destroyed unless they are removed.
+    /// Handlers go into the static delegate updateGoldHandlers, so they are shared by all instances and
+    /// stay after the scene is destroyed unless they are removed.
     /// </summary>
     public static event System.Action EventUpdateGold
     {
         add
         {
-            tm += value;
+            updateGoldHandlers += value;
         }
         remove
         {
-            tm -= value;
+            updateGoldHandlers -= value;
         }
     }
 
