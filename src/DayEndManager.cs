@@ -99,14 +99,14 @@ public class DayEndManager : Scene {
         // Example path: play 1, day 3 reads "xml/DayEnd/Play_1/DayEnd_Day_3".
         mListDayEnd = XmlParser.Read<IngameData>("xml/DayEnd/Play_" + mPlay + "/DayEnd_Day_" + mDay, false, false);
 
-        // Store item 0 marks the hidden story as bought. It is cleared at line 246 when the day
-        // advances, so it only lasts for the current day.
+        // Store item 0 marks the hidden story as bought. It is cleared by the XML_TYPE_END row
+        // when the day advances, so it only lasts for the current day.
         bool isHidden = UserInfoManager.instance().getSaveStoreItem(0);
 
         // Day 4에 한번, Day 8에 한번, Day 9에 한번 무조건 결제여부에 상관없이 나오게 하기
         if (mDay == 4 || mDay == 8 || mDay == 9)
         {
-            mType = 12;
+            mType = Integers.XML_DAYEND_LAST_TALK;
             // Scans forward for the first type 12 entry, the path for players who have not bought
             // the hidden story. If the script has no such entry, the index runs off the list and
             // throws.
@@ -123,7 +123,7 @@ public class DayEndManager : Scene {
         }
         else
         {
-            mType = 12;
+            mType = Integers.XML_DAYEND_LAST_TALK;
             while (mType != mListDayEnd[mDayEndIndex].type)
                 mDayEndIndex += 1;
 
@@ -157,20 +157,20 @@ public class DayEndManager : Scene {
         switch (mListDayEnd[mDayEndIndex].type)
         {
             // Type 1:  Talk Data
-            case 1:
+            case Integers.XML_TYPE_TALK:
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 dayEndLayout(mListDayEnd[mDayEndIndex]);
                 break;
 
             // Type 50:  Popup Info Data
-            case 50:
+            case Integers.XML_POPUP_INFO:
                 openPopupInfo(mListDayEnd[mDayEndIndex], Popup_Info_Label, Popup_Info_Img);
                 break;
 
             // Type 2 : Choice Data
-            case 2:
-                mType = 2;
+            case Integers.XML_TYPE_CHOICE:
+                mType = Integers.XML_TYPE_CHOICE;
                 Object_Talk.SetActive(false);
                 Object_Chacter.SetActive(false);
                 Popup_Msg_Select.SetActive(true);
@@ -178,7 +178,7 @@ public class DayEndManager : Scene {
                 break;
 
             // All Choice Input
-            case 2000:
+            case Integers.XML_DAYEND_SELECT_END:
                 // Rewinds to the first entry whose type equals mType, which is still 2 from the
                 // choice, so the choice popup shows again. mTag is cleared so the next branch is
                 // picked fresh.
@@ -191,7 +191,7 @@ public class DayEndManager : Scene {
                     // first type 11 entry and leaves the choice loop.
                     if (isCheckButton1 && isCheckButton2 && isCheckButton3)
                     {
-                        mType = 11;
+                        mType = Integers.XML_3_CHOICE_END_TALK;
                         mDayEndIndex = 0;
                         while (mType != mListDayEnd[mDayEndIndex].type)
                             mDayEndIndex += 1;
@@ -204,45 +204,45 @@ public class DayEndManager : Scene {
                 break;
 
             // Type 11:  Talk Data ( 선택한 Item Data를 보고 및 온 Data )
-            case 11:
+            case Integers.XML_3_CHOICE_END_TALK:
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 dayEndLayout(mListDayEnd[mDayEndIndex]);
                 break;
 
             // Type 12:  Talk Data ( 상점에 구입하지 않았을 경우 )
-            case 12:
+            case Integers.XML_DAYEND_LAST_TALK:
                 Object_Talk.SetActive(true);
                 Object_Chacter.SetActive(true);
                 dayEndLayout(mListDayEnd[mDayEndIndex]);
                 break;
 
             // Type 13:  Talk Data ( 전체 )
-            case 13:
+            case Integers.XML_TYPE_ILLUST:
                 dayEndLayout(mListDayEnd[mDayEndIndex]);
                 break;
 
             // Type 14:  Talk Data ( 전체 )
-            case 14:
+            case Integers.XML_TYPE_TYPING:
                 dayEndLayout(mListDayEnd[mDayEndIndex]);
                 break;
 
             // Type 3333: Inapp Select
-            case 3333:
+            case Integers.XML_INAPP_SELECT:
                 Object_Talk.SetActive(false);
                 openPopupInappSelect();
                 break;
 
             // Type 4444: count Data
-            case 4444:
+            case Integers.XML_INAPP_RETURN_SELECT:
                 Debug.Log("결재 안했을때 어디냐> : " + mDayEndIndex);
                 // This is always true inside case 4444. It sends the player back to the first 3333
                 // entry, so the store popup repeats until a paid or skip branch ends it.
-                if (mListDayEnd[mDayEndIndex].type == 4444)
+                if (mListDayEnd[mDayEndIndex].type == Integers.XML_INAPP_RETURN_SELECT)
                 {
                     mTag = 0;
                     mDayEndIndex = 0;
-                    while (mListDayEnd[mDayEndIndex].type != 3333)
+                    while (mListDayEnd[mDayEndIndex].type != Integers.XML_INAPP_SELECT)
                         mDayEndIndex += 1;
                     Debug.Log("결재 안했을때 : " + mDayEndIndex);
                     loadDayEndData();
@@ -250,7 +250,7 @@ public class DayEndManager : Scene {
                 break;
 
             // Type 5555: search Data
-            case 5555:
+            case Integers.XML_INAPP_NEXT_SELECT:
                 // Ends the current branch. It moves forward to the first untagged entry, and mTag
                 // is cleared so later tagged entries are skipped again.
                 mTag = 0;
@@ -261,7 +261,7 @@ public class DayEndManager : Scene {
                 break;
 
             // Type 10: next day
-            case 10:
+            case Integers.XML_TYPE_END:
 
                 Base._instance.adbrixTiming_Day(mPlay, mDay);
 
@@ -306,7 +306,7 @@ public class DayEndManager : Scene {
     {
         if (dayend.index != 0)
         {
-            if (mListDayEnd.Count <= mDayEndIndex && dayend.type == 1 && mTag == 0)
+            if (mListDayEnd.Count <= mDayEndIndex && dayend.type == Integers.XML_TYPE_TALK && mTag == 0)
             {
                 Debug.Log("저장할 dayend.index : " + dayend.index);
             }
@@ -701,8 +701,8 @@ public class DayEndManager : Scene {
         else
         {
 
-            // getObject plus "as" gives null if the asset is missing or is not a Sprite. Line 649
-            // then throws.
+            // getObject plus "as" gives null if the asset is missing or is not a Sprite. The
+            // Substring below then throws.
             Sprite body_sprite = Singleton<AssetBundleManager>.Instance.getObject(body.ToString(), typeof(Sprite)) as Sprite;
 
             // Only the first character of the sprite name is compared with the start of the name
@@ -710,8 +710,8 @@ public class DayEndManager : Scene {
             // swapped with no fade.
             string tmp = body_sprite.name.Substring(0, 1);
             // An empty stored name never contains a letter, so a character's first appearance in a
-            // slot always takes the else branch. That branch adds the AnimatedAlpha that line 712
-            // relies on.
+            // slot always takes the else branch. That branch adds the AnimatedAlpha that the
+            // alpha line at the end relies on.
             if (mCharacter[mPosionIndex].StartsWith(tmp))
             {
                 // 이전값이랑 같아
@@ -1089,8 +1089,8 @@ public class DayEndManager : Scene {
             {
                 int mGold = UserInfoManager.instance().getGold();
 
-                // The gate uses the fixed 1500 that line 1056 deducts, not the price read from the
-                // script at line 968. Keep all three the same.
+                // The gate uses the fixed 1500 that onClickYesNo deducts, not the price read from the
+                // script in openPopupInappSelect. Keep all three the same.
                 if (mGold < 1500)
                 {
                     Base._instance.onPopupGoldEmpty();

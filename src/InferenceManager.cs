@@ -158,7 +158,7 @@ public class InferenceManager : Scene
 
 		switch (mListInference[mInferenceIndex].type)
 		{
-		case 1001:
+		case Integers.INFER_TYPE_TALK:
 			{
 				Object_Chacter.SetActive (true);
 				Object_Talk.SetActive (true);
@@ -175,7 +175,7 @@ public class InferenceManager : Scene
 
 			break;
 
-		case 1002:
+		case Integers.INFER_TYPE_CHOICE:
 			{
 				Object_Chacter.SetActive (true);
 				Object_Talk.SetActive (false);
@@ -192,13 +192,13 @@ public class InferenceManager : Scene
 			}
 
 			break;
-		case 1004:
+		case Integers.INFER_TYPE_RETURN:
 			{
 				// Energy counts wrong answers. Five wrong answers end the game; otherwise control
 				// rewinds to the first row whose inference_index equals the last quiz, so the same
 				// question is asked again. If no such row exists, the search loop runs past the
 				// end of the list.
-				if (mEnergy >= 5) 
+				if (mEnergy >= Integers.INFERENCE_ENERGY_0) 
 				{
 					Debug.Log ("선택지 게임오버 뀨뀨뀨뀨뀨뀨뀨뀨");
 
@@ -220,7 +220,7 @@ public class InferenceManager : Scene
 			}
 			break;
 			
-		case 1005:
+		case Integers.INFER_TYPE_NEXT:
 			{
 				// This marks the end of a branch's shared lead-in. When a branch is active, the
 				// cursor skips ahead to the first tagged row, and the top of loadInferenceData
@@ -236,7 +236,7 @@ public class InferenceManager : Scene
 				loadInferenceData ();
 			}
 			break;
-		case 1006:
+		case Integers.INFER_TYPE_SUGGEST:
 			{
 				Character_L.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().enabled = false;
 				Character_C.transform.FindChild ("Shadow").GetComponent<UI2DSprite> ().enabled = false;
@@ -280,7 +280,7 @@ public class InferenceManager : Scene
 				
 			}
 			break;
-		case 1008:
+		case Integers.INFER_TYPE_SUGGEST_RETUEN:
 			{
 				// The index is reset before the energy check. Even on game over, the cursor has
 				// already moved back to the top of the list.
@@ -288,7 +288,7 @@ public class InferenceManager : Scene
 				mItemIndex = -1;
 				mClueIndex = -1;
 
-				if(mEnergy >= 5)
+				if(mEnergy >= Integers.INFERENCE_ENERGY_0)
 				{
 					Debug.Log ("제시하기 게임오버 뀨뀨뀨뀨뀨뀨뀨뀨");
 
@@ -307,7 +307,7 @@ public class InferenceManager : Scene
 				}
 			}
 			break;
-		case 1007:
+		case Integers.INFER_TYPE_SUGGEST_NEXT:
 			{
 				mItemIndex = -1;
 				mClueIndex = -1;
@@ -330,17 +330,17 @@ public class InferenceManager : Scene
 			}
 			break;
 
-		case 1009:
+		case Integers.INFER_TYPE_ENDING_SELECT:
 			{
 				addLastChoiceLayout();
 			}
 			break;
 		
-		case 1003:
+		case Integers.INFER_TYPE_END:
 			{
 				// mType 1003 makes onNextCallback ignore every later tap, so the ending coroutine
 				// runs only once.
-				mType = 1003;
+				mType = Integers.INFER_TYPE_END;
 
 				UserInfoManager.instance().setSaveInferecneIndex(0);
 
@@ -686,7 +686,7 @@ public class InferenceManager : Scene
 
 	public void onNextCallback()
 	{
-		if (mType == 1003) 
+		if (mType == Integers.INFER_TYPE_END) 
 		{
 			return;
 		}

@@ -249,14 +249,14 @@ public class StoryManager : Scene
 		int pop;
 		switch (mListStory [mStoryIndex].type)
 		{
-			case 1:
+			case Integers.XML_TYPE_TALK:
 			onReview();
 			Object_Chacter.SetActive (true);
 			Object_Talk.SetActive (true);
 			StoryLayout (mListStory [mStoryIndex]);
 			break;
 
-			case 10:
+			case Integers.XML_TYPE_END:
 			if(mStoryType.Equals(Strings.TYPE_STORY))
 			{
 				// When more than four scenes are on the stack (the boot scene at its bottom), the in-game scene is assumed to
@@ -299,24 +299,24 @@ public class StoryManager : Scene
 			}
 			break;
 
-			case 50:
+			case Integers.XML_POPUP_INFO:
 			openPopupInfo(mListStory [mStoryIndex], Popup_Info, 0.5f, 0.0f, 1.0f);
 			break;
 
-			case 15:
+			case Integers.XML_TYPE_INFERENCE_START:
 			Singleton<SceneManager>.Instance.pushScene (Strings.SCENE_INFERENCE);
 			break;
 
-			case 1003:
+			case Integers.INFER_TYPE_END:
 			break;
 
-			case 2001:
+			case Integers.ENDING_TYPE_TALK:
 			Object_Chacter.SetActive (true);
 			Object_Talk.SetActive (true);
 			StoryLayout (mListStory [mStoryIndex]);
 			break;
 
-			case 2002:
+			case Integers.ENDING_TYPE_ENDING_POPUP:
 			// A room replay skips the ending popup and moves straight to the next row, so the
 			// ending is not recorded again through onClickEnd.
 			if(mStoryType.Equals(Strings.TYPE_ROOM_ENDING))
@@ -330,7 +330,7 @@ public class StoryManager : Scene
 			}
 			break;
 
-			case 2003:
+			case Integers.ENDING_TYPE_END:
 			if(mStoryType.Equals(Strings.TYPE_ROOM_BEHIND))
 			{
 				Base._instance.setStoryType(string.Empty);
