@@ -185,7 +185,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 		Dictionary<string, AssetBundle>.Enumerator it = assetPool.GetEnumerator();
 		while(it.MoveNext())
 		{
-			AssetBundle item = (AssetBundle)it.Current.Value;
+			AssetBundle item = it.Current.Value;
 			item.Unload(false);
         }
         assetPool.Clear();

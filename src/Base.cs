@@ -100,7 +100,7 @@ public class Base : Scene
         Intro.transform.FindChild("Sprite").gameObject.SetActive(false);
         Camera_Feather.SetActive(true);
 
-        int saveDay = UserInfoManager.instance().getSavePlay();
+        int savePlay = UserInfoManager.instance().getSavePlay();
         BC21ADLib.Init(BC21ADLib.Domain._7DAY, BC21ADLib.Orientation.landscape, new Vector2(1280, 720));
 
         BecomeAdPlugin.Instance.initAd("YOUR_AD_APP_KEY", "YOUR_ADMOB_AD_UNIT_ID", BecomeAdPlugin.DOMAIN_7DAY);

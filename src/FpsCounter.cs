@@ -18,7 +18,7 @@ public class FpsCounter : MonoBehaviour {
         // Counts frames over a window just over one second, so fps ends up as a whole frame count
         // per window, not an exact rate; at 60 frames per second it reads about 60.
         if (Time.realtimeSinceStartup - frameStartTime > 1) {
-            fps = (float)frame;
+            fps = frame;
             frame = 0;
             frameStartTime = Time.realtimeSinceStartup;
         } 

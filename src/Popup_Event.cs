@@ -53,8 +53,8 @@ public class Popup_Event : Layer
         if (UserInfoManager.instance().getSaveEvent(0) == false)
 		{
 			UserInfoManager.instance().setSaveEvent(0);
-			UserInfoManager.instance().setAddGold(150);
-			BecomeAdPlugin.Instance.showToast ("트위터 이벤트 보상으로 " + 150 + " 코인을 획득하였습니다.");
+			UserInfoManager.instance().setAddGold(Integers.EVENT_GODL);
+			BecomeAdPlugin.Instance.showToast ("트위터 이벤트 보상으로 " + Integers.EVENT_GODL + " 코인을 획득하였습니다.");
 			EventLock();
 
             Debug.Log ("트위터 보상줌");
@@ -67,8 +67,8 @@ public class Popup_Event : Layer
 		if (UserInfoManager.instance().getSaveEvent(1) == false)
 		{
 			UserInfoManager.instance().setSaveEvent(1);
-			UserInfoManager.instance().setAddGold(150);
-			BecomeAdPlugin.Instance.showToast ("페이스북 보상으로 " + 150 + " 코인을 획득하였습니다.");
+			UserInfoManager.instance().setAddGold(Integers.EVENT_GODL);
+			BecomeAdPlugin.Instance.showToast ("페이스북 보상으로 " + Integers.EVENT_GODL + " 코인을 획득하였습니다.");
 			EventLock();
 
 			Debug.Log ("페북 보상줌");
@@ -259,8 +259,8 @@ public class Popup_Event : Layer
 				// For events 2 to 4 the reward is paid on return from the browser, without any
 				// confirmation that the user acted.
 				UserInfoManager.instance().setSaveEvent(2);
-				UserInfoManager.instance().setAddGold(150);
-				BecomeAdPlugin.Instance.showToast ("카카오스토리 보상으로 " + 150 + " 코인을 획득하였습니다.");
+				UserInfoManager.instance().setAddGold(Integers.EVENT_GODL);
+				BecomeAdPlugin.Instance.showToast ("카카오스토리 보상으로 " + Integers.EVENT_GODL + " 코인을 획득하였습니다.");
 				
 			}
 
@@ -269,8 +269,8 @@ public class Popup_Event : Layer
                 Base._instance.setSoundPlaySE("e_buy");
                 isSencdFacebookLike = false;
 				UserInfoManager.instance().setSaveEvent(3);
-				UserInfoManager.instance().setAddGold(150);
-				BecomeAdPlugin.Instance.showToast ("페이스북 좋아요 보상으로 " + 150 + " 코인을 획득하였습니다.");
+				UserInfoManager.instance().setAddGold(Integers.EVENT_GODL);
+				BecomeAdPlugin.Instance.showToast ("페이스북 좋아요 보상으로 " + Integers.EVENT_GODL + " 코인을 획득하였습니다.");
 				
 			}
 
@@ -279,8 +279,8 @@ public class Popup_Event : Layer
                 Base._instance.setSoundPlaySE("e_buy");
                 isSendTwitterFlower = false;
 				UserInfoManager.instance().setSaveEvent(4);
-				UserInfoManager.instance().setAddGold(150);
-				BecomeAdPlugin.Instance.showToast ("트위터 팔로우 보상으로 " + 150 + " 코인을 획득하였습니다.");
+				UserInfoManager.instance().setAddGold(Integers.EVENT_GODL);
+				BecomeAdPlugin.Instance.showToast ("트위터 팔로우 보상으로 " + Integers.EVENT_GODL + " 코인을 획득하였습니다.");
 	
 			}
 
@@ -294,8 +294,8 @@ public class Popup_Event : Layer
 	{
 		for (int i = 0; i < 5; i++ )
 		{
-			// Every price label is set to 150, which matches the amount each handler grants.
-			Label_Event_Price[i].GetComponent<UILabel>().text = string.Empty + 150;
+			// Every price label is set to EVENT_GODL, which matches the amount each handler grants.
+			Label_Event_Price[i].GetComponent<UILabel>().text = string.Empty + Integers.EVENT_GODL;
 
 			//이벤트 진행여부 체크
 			if (UserInfoManager.instance().getSaveEvent(i))

@@ -115,18 +115,15 @@ public class Popup_Video : Layer {
 				toDayDate = item.GetField("servertime").str;
 				
 				
-				string toDayDate2 = toDayDate;
-				
-				
-				Debug.Log("오늘 날짜 : " + toDayDate2 +" 저장된 날짜 : " +UserInfoManager.instance().getSaveDayCheck());
+				Debug.Log("오늘 날짜 : " + toDayDate +" 저장된 날짜 : " +UserInfoManager.instance().getSaveDayCheck());
 				
 				if (UserInfoManager.instance().getSaveDayCheck().Equals(string.Empty)) {
 					UserInfoManager.instance().setSaveVideoCnt(0);
-					UserInfoManager.instance().setSaveDayCheck(toDayDate2);
+					UserInfoManager.instance().setSaveDayCheck(toDayDate);
 					
-				}else if(toDayDate2 != null && !UserInfoManager.instance().getSaveDayCheck().Equals(toDayDate2))
+				}else if(toDayDate != null && !UserInfoManager.instance().getSaveDayCheck().Equals(toDayDate))
 				{
-					UserInfoManager.instance().setSaveDayCheck(toDayDate2);
+					UserInfoManager.instance().setSaveDayCheck(toDayDate);
 					UserInfoManager.instance().setSaveVideoCnt(0);
 				} else {
 					Debug.LogError("날짜 이사함");

@@ -670,12 +670,12 @@ public class RememberScene : Scene {
     {
         // The returned delegate calls the named method on this scene and passes obj as its single
         // GameObject argument. The target method therefore needs exactly one GameObject parameter.
-        EventDelegate @delegate = new EventDelegate(base.gameObject.GetComponent<RememberScene>(), eventName);
-        EventDelegate.Parameter item = new EventDelegate.Parameter();
-        item.obj = obj;
-        item.expectedType = typeof(GameObject);
-        @delegate.parameters[0] = item;
-        return @delegate;
+        EventDelegate result = new EventDelegate(gameObject.GetComponent<RememberScene>(), eventName);
+        EventDelegate.Parameter parameter = new EventDelegate.Parameter();
+        parameter.obj = obj;
+        parameter.expectedType = typeof(GameObject);
+        result.parameters[0] = parameter;
+        return result;
     }
 
     public void onClickIllustImg()

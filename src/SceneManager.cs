@@ -53,7 +53,7 @@ public class SceneManager : Singleton<SceneManager> {
 	private const int TYPE_INACTIVE = 2;
 	private const int TYPE_DESTROY = 3;
 
-	int mNextAction = 0;
+	int mNextAction = ACTION_NONE;
 	string mNextSceneName;
 	Dictionary<string, object> mNextData;
 	bool mIsLoading;
@@ -252,7 +252,7 @@ public class SceneManager : Singleton<SceneManager> {
 	/// <param name="sceneName">Scene name.</param>
 	/// <param name="type">Type.</param>
 	/// <param name="datas">Datas.</param>
-	private IEnumerator pushSceneForCoroutine(GameObject gameObject, string sceneName, int type ,Dictionary<string, object> datas = null)
+	private IEnumerator pushSceneForCoroutine(GameObject cur, string sceneName, int type ,Dictionary<string, object> datas = null)
 	{
 		//이미메모리에 해당 씬이 없음 
 		if(type == TYPE_ACTIVE && !mSceneTemp.ContainsKey(sceneName))
@@ -270,16 +270,16 @@ public class SceneManager : Singleton<SceneManager> {
 		switch(type)
 		{
 		case TYPE_INACTIVE:
-			if(gameObject != null)
+			if(cur != null)
 			{
-				gameObject.SetActive(false);
+				cur.SetActive(false);
 			}
 			break;
 
 		default:
-			if(gameObject != null)
+			if(cur != null)
 			{
-				GameObject.Destroy(gameObject);
+				GameObject.Destroy(cur);
 			}
 			break;
 		}

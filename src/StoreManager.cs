@@ -174,8 +174,7 @@ public class StoreManager : Scene
 
 	void itemInfo(int btnNum) {
 		Label_Item_Price.text = Item[btnNum-1].transform.FindChild("bg").FindChild("Button_Item_Buy_"+btnNum).FindChild("Label_Item_Price").GetComponent<UILabel>().text;
-		string text = "[7CFC00]" + Item[btnNum - 1].transform.FindChild("bg").FindChild("Item_Name").FindChild("Label_Item_Name").GetComponent<UILabel>().text + "[-]\n구매하시겠습니까?"; 
-		Label_Item_Text.text = text;
+		Label_Item_Text.text = "[7CFC00]" + Item[btnNum - 1].transform.FindChild("bg").FindChild("Item_Name").FindChild("Label_Item_Name").GetComponent<UILabel>().text + "[-]\n구매하시겠습니까?";
 		Sprite_Item_Img.spriteName = Item[btnNum-1].transform.FindChild("bg").FindChild("Item_Img").FindChild("img").GetComponent<UISprite>().spriteName;
 		Debug.Log("price : " + Label_Item_Price.text + " item_Name : " +  Label_Item_Text.text+ " item_Img : " + Sprite_Item_Img.spriteName);
 
@@ -218,8 +217,7 @@ public class StoreManager : Scene
 
 	void buyCheckPopup() {
         Base._instance.setSoundPlaySE("e_buy");
-        string text = Item[mBtnNumber - 1].transform.FindChild("bg").FindChild("Item_Name").FindChild("Label_Item_Name").GetComponent<UILabel>().text + "\n구매하셨습니다.";
-        Label_Buy_Check.text = text;
+        Label_Buy_Check.text = Item[mBtnNumber - 1].transform.FindChild("bg").FindChild("Item_Name").FindChild("Label_Item_Name").GetComponent<UILabel>().text + "\n구매하셨습니다.";
 		Sprite_Buy_Check.spriteName = Sprite_Item_Img.spriteName;
 		// The confirmation stays up for 2.5 seconds before the shop list is rebuilt and gold
 		// listeners are told.
